@@ -1,0 +1,11 @@
+using UnityEngine;
+using com.shephertz.app42.paas.sdk.csharp;
+using com.shephertz.app42.paas.sdk.csharp.pushNotification;
+using com.shephertz.app42.paas.sdk.csharp.storage;
+
+/// <summary>
+/// Has no members, so attaching it adds no behaviour.
+/// </summary>
+public class PushNotificationTest : MonoBehaviour {
+
+}
