@@ -464,7 +464,7 @@ public class Juego : MonoBehaviour
 					controlEscenario.CrearPowerUps (muroActivo,padreItem);
 					controlEscenario.CrearMonedasEnJuego (muroActivo,padreItem);
 
-					if (niveles [numNivelActual].tutorial != ManejadorTutorial.TipoTutorial.Ninguno && !niveles [numNivelActual].tutorialRealizado)
+					if (niveles [numNivelActual].tutorial != ManejadorTutorial.TipoTutorial.Nulo && !niveles [numNivelActual].tutorialRealizado)
 					{
 						// The tutorial is pointed at an entry of the wall's second group of hole
 						// indices; left arm uses entry 1, right arm 0, left leg 3, right leg 2.

@@ -47,7 +47,7 @@ public class MenuJuego : MonoBehaviour
     {
         // Picks the save-me sprites for the current orientation; ActivarBtnSaveMe and AnimarSaveMe
         // work only on this set.
-        if (MenuOpciones.tipoPanel == MenuOpciones.TipoPlataforma.portrait)
+        if (MenuOpciones.tipoPanel == MenuOpciones.OrientacionPanel.PanelPortrait)
         {
             this.spritesSaveMe = this.spritesSaveMePortrait;
         }
@@ -192,7 +192,7 @@ public class MenuJuego : MonoBehaviour
         string str2 = "wallss";
         // English uses the literal text, and other languages look both keys up. The English unit
         // is set to "walls", while the lookup key stays "wallss".
-        if (this.menuOpciones.diccionario.idioma != PlayerController.Idioma.ingles)
+        if (this.menuOpciones.diccionario.idioma != Diccionario.Idioma.Ingles)
         {
             str1 = this.menuOpciones.diccionario.Traductor("You reached");
             str2 = this.menuOpciones.diccionario.Traductor("wallss");

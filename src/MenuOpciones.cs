@@ -1,6 +1,4 @@
 using UnityEngine;
-using SecuredPlayerPrefsM;
-using App42Integration.Services;
 
 public class MenuOpciones : MonoBehaviour {
 	public AdministradorItems adminItems;

@@ -97,7 +97,7 @@ public class MenuPrincipal : MonoBehaviour
         // bar.
         this.gameObject.SetActive(true);
         StartCoroutine(CargarEscena());
-        PlayerPrefs.GetString("UsuarioRaldedorNokabe", menuOpciones.GetComponent<PanelLogin>().actualUsuarioValmevia);
+        PlayerPrefs.GetString("UsuarioRaldedorNokabe", menuOpciones.GetComponent<PanelLogin>().actualUsuarioGenmendia);
        
         panelLoading[(int)MenuOpciones.tipoPanel].SetActive(true);
     }   

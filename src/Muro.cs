@@ -170,12 +170,12 @@ public class Muro : MonoBehaviour
             if (Random.value > 0.6)
             {
                 miHoyo.transform.Rotate(0, 0, 180);
-                if (_nivelActual.tutorial != ManejadorTutorial.TipoTutorial.Nada && _nivelActual.tutorial == ManejadorTutorial.TipoTutorial.GirarDerecha)
+                if (_nivelActual.tutorial != ManejadorTutorial.TipoTutorial.Nulo && _nivelActual.tutorial == ManejadorTutorial.TipoTutorial.GirarDerecha)
                     _nivelActual.tutorial = ManejadorTutorial.TipoTutorial.GirarIzquierda;
             }
             else
             {
-                if (_nivelActual.tutorial != ManejadorTutorial.TipoTutorial.Nada && _nivelActual.tutorial == ManejadorTutorial.TipoTutorial.GirarIzquierda)
+                if (_nivelActual.tutorial != ManejadorTutorial.TipoTutorial.Nulo && _nivelActual.tutorial == ManejadorTutorial.TipoTutorial.GirarIzquierda)
                     _nivelActual.tutorial = ManejadorTutorial.TipoTutorial.GirarDerecha;
             }
 

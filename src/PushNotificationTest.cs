@@ -1,7 +1,6 @@
 using UnityEngine;
 using com.shephertz.app42.paas.sdk.csharp;
 using com.shephertz.app42.paas.sdk.csharp.pushNotification;
-using com.shephertz.app42.paas.sdk.csharp.storage;
 
 /// <summary>
 /// Has no members, so attaching it adds no behaviour.

@@ -79,7 +79,7 @@ public class Tronco : MonoBehaviour
             // Hacia arriba
             if(gesture.swipe == EasyTouch.SwipeType.Up)
 	        {
-				if(jugador.estadoJugador == Jugador.EstadoJugador.Normal)
+				if(jugador.estadoJugador == Jugador.EstadoJugador.Frente)
 				{
 					jugador.Saltar();
 				}
@@ -101,7 +101,7 @@ public class Tronco : MonoBehaviour
 	        // Hacia la izquierda
             if(gesture.swipe == EasyTouch.SwipeType.Left)
 	        {
-				if(jugador.estadoJugador == Jugador.EstadoJugador.Normal)
+				if(jugador.estadoJugador == Jugador.EstadoJugador.Frente)
 				{
 					jugador.DoblarIzquierda();
 				}
@@ -114,7 +114,7 @@ public class Tronco : MonoBehaviour
 	        // Hacia la derecha
             if(gesture.swipe == EasyTouch.SwipeType.Right)
 	        {
-				if(jugador.estadoJugador == Jugador.EstadoJugador.Normal)
+				if(jugador.estadoJugador == Jugador.EstadoJugador.Frente)
 				{
 					jugador.DoblarDerecha();
 				}
@@ -127,7 +127,7 @@ public class Tronco : MonoBehaviour
             if(gesture.swipe == EasyTouch.SwipeType.Down)
 	        {
 			    // Down lowers the player from Normal or from either bend.
-			    if(jugador.estadoJugador == Jugador.EstadoJugador.Normal)
+			    if(jugador.estadoJugador == Jugador.EstadoJugador.Frente)
 				{
 				    jugador.Bajar();
 				}

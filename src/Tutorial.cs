@@ -217,7 +217,7 @@ public class Tutorial : MonoBehaviour {
 		
 		if( tipoTutorial ==ManejadorTutorial.TipoTutorial.Levantar){
 		
-			if(manejadorTutorial.jugador.estadoJugador == Jugador.EstadoJugador.Centro){
+			if(manejadorTutorial.jugador.estadoJugador == Jugador.EstadoJugador.Frente){
 				ejercicioValidado =true;
 				TerminoRealizarTutorial();
 				return true;

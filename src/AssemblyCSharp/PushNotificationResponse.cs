@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using com.shephertz.app42.paas.sdk.csharp.pushNotification;
-using com.shephertz.app42.paas.sdk.csharp.storage;
 namespace AssemblyCSharp
 {
 		/// <summary>

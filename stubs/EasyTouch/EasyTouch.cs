@@ -1,0 +1,149 @@
+// Stand-in for the EasyTouch plug-in: the touch events and their Gesture, raised for one finger from
+// the touches the host feeds in.
+using System;
+using UnityEngine;
+
+public static class EasyTouch
+{
+	public delegate void SimpleTapHandler(Gesture gesture);
+	public delegate void TouchStartHandler(Gesture gesture);
+	public delegate void TouchDownHandler(Gesture gesture);
+	public delegate void TouchUpHandler(Gesture gesture);
+	public delegate void DragStartHandler(Gesture gesture);
+	public delegate void DragHandler(Gesture gesture);
+	public delegate void DragEndHandler(Gesture gesture);
+
+	public static event SimpleTapHandler On_SimpleTap;
+	public static event TouchStartHandler On_TouchStart;
+	public static event TouchDownHandler On_TouchDown;
+	public static event TouchUpHandler On_TouchUp;
+	public static event DragStartHandler On_DragStart;
+	public static event DragHandler On_Drag;
+	public static event DragEndHandler On_DragEnd;
+
+	public enum GestureType { Tap, Drag, Swipe, None, LongTap, Pinch, Twist, Cancel, Acquisition }
+	public enum SwipeType { None, Left, Right, Up, Down, Other }
+
+	// How far, in pixels, a finger must move from where it went down for the touch to become a drag.
+	public static float stationaryTolerance = 5f;
+
+	// The finger on the screen, null when none is.
+	static Finger finger;
+	static float startTime;
+
+	// ---- for the host: a touch at a screen point (pixels, y upward), handled at the start of the
+	// next frame as the plug-in's own Update would ----
+
+	public static void FingerDown(Vector2 position) { EngineHost.Later(() => Down(position)); }
+	public static void FingerMove(Vector2 position) { EngineHost.Later(() => Move(position)); }
+	public static void FingerUp(Vector2 position) { EngineHost.Later(() => Up(position)); }
+
+	static void Down(Vector2 position)
+	{
+		if (finger != null) Up(finger.position);
+		finger = new Finger();
+		finger.touchCount = 1;
+		finger.tapCount = 1;
+		finger.position = finger.startPosition = finger.complexStartPosition = finger.oldPosition = position;
+		finger.phase = TouchPhase.Began;
+		finger.gesture = GestureType.Tap;
+		finger.pickedObject = Pick(position);
+		startTime = Time.time;
+		Raise(g => { if (On_TouchStart != null) On_TouchStart(g); });
+		Raise(g => { if (On_TouchDown != null) On_TouchDown(g); });
+	}
+
+	static void Move(Vector2 position)
+	{
+		if (finger == null) return;
+		finger.oldPosition = finger.position;
+		finger.position = position;
+		finger.deltaPosition = position - finger.oldPosition;
+		finger.deltaTime = Time.deltaTime;
+		finger.phase = TouchPhase.Moved;
+		if (finger.gesture != GestureType.Drag && (position - finger.startPosition).magnitude > stationaryTolerance)
+		{
+			finger.gesture = GestureType.Drag;
+			Raise(g => { if (On_DragStart != null) On_DragStart(g); });
+		}
+		if (finger.gesture == GestureType.Drag) Raise(g => { if (On_Drag != null) On_Drag(g); });
+	}
+
+	static void Up(Vector2 position)
+	{
+		if (finger == null) return;
+		if (position != finger.position) Move(position);
+		finger.phase = TouchPhase.Ended;
+		finger.deltaPosition = Vector2.zero;
+		Raise(g => { if (On_TouchUp != null) On_TouchUp(g); });
+		if (finger.gesture == GestureType.Drag) Raise(g => { if (On_DragEnd != null) On_DragEnd(g); });
+		else Raise(g => { if (On_SimpleTap != null) On_SimpleTap(g); });
+		finger = null;
+	}
+
+	// A handler's exception is printed and the touch goes on, as an exception in the plug-in's
+	// Update would be.
+	static void Raise(Action<Gesture> raise)
+	{
+		Gesture gesture = new Gesture();
+		gesture.fingerIndex = finger.fingerIndex;
+		gesture.touchCount = finger.touchCount;
+		gesture.startPosition = finger.startPosition;
+		gesture.position = finger.position;
+		gesture.deltaPosition = finger.deltaPosition;
+		gesture.deltaTime = finger.deltaTime;
+		gesture.actionTime = Time.time - startTime;
+		gesture.swipeVector = finger.position - finger.startPosition;
+		gesture.swipeLength = gesture.swipeVector.magnitude;
+		gesture.swipe = GetSwipe(gesture.swipeVector);
+		gesture.pickObject = finger.pickedObject;
+		try { raise(gesture); }
+		catch (Exception e) { Debug.LogException(e); }
+	}
+
+	// The larger axis of the movement decides; screen y grows upward.
+	static SwipeType GetSwipe(Vector2 movement)
+	{
+		if (movement.x == 0f && movement.y == 0f) return SwipeType.None;
+		if (Mathf.Abs(movement.y) > Mathf.Abs(movement.x)) return movement.y > 0f ? SwipeType.Up : SwipeType.Down;
+		return movement.x > 0f ? SwipeType.Right : SwipeType.Left;
+	}
+
+	// The object whose active, enabled collider is nearest along the main camera's ray through the point.
+	static GameObject Pick(Vector2 screenPoint)
+	{
+		Camera camera = Camera.main;
+		if (camera == null) return null;
+		Ray ray = camera.ScreenPointToRay(screenPoint);
+		GameObject nearest = null;
+		float nearestDistance = Mathf.Infinity;
+		foreach (Collider collider in UnityEngine.Object.FindObjectsOfType<Collider>())
+		{
+			if (!collider.enabled || !collider.gameObject.activeInHierarchy) continue;
+			RaycastHit hit;
+			if (collider.Raycast(ray, out hit, Mathf.Infinity) && hit.distance < nearestDistance)
+			{
+				nearestDistance = hit.distance;
+				nearest = collider.gameObject;
+			}
+		}
+		return nearest;
+	}
+}
+
+public class Gesture
+{
+	public int fingerIndex;
+	public int touchCount;
+	public Vector2 startPosition;
+	public Vector2 position;
+	public Vector2 deltaPosition;
+	// Seconds since the finger went down.
+	public float actionTime;
+	public float deltaTime;
+	public EasyTouch.SwipeType swipe;
+	public float swipeLength;
+	public Vector2 swipeVector;
+	// The object picked where the finger went down, the same for every event of the touch.
+	public GameObject pickObject;
+}
