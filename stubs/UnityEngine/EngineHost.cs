@@ -98,7 +98,7 @@ namespace UnityEngine
 			enFrame = false;
 			if (cargaAsync != null)
 			{
-				if (cargaAsync.progress < 0.9f) cargaAsync.progress = Mathf.Min(0.9f, cargaAsync.progress + 0.3f);
+				if (cargaAsync.progress < 0.9f) cargaAsync.progress = Mathf.Min(0.9f, cargaAsync.progress + 0.1f);
 				else { AsyncOperation a = cargaAsync; cargaAsync = null; CambiarEscena(cargaAsyncEscena); a.progress = 1; a.isDone = true; }
 			}
 			if (escenaPendiente >= 0) { int e = escenaPendiente; escenaPendiente = -1; CambiarEscena(e); }

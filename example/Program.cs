@@ -1,0 +1,37 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// Arranca el juego como el reproductor de Android: opciones --ancho, --alto, --dpi (la pantalla),
+/// --prefs (el archivo de PlayerPrefs) y --semilla; luego lee comandos de la entrada estandar.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		int ancho = 800, alto = 1280;
+		float dpi = 320;
+		string prefs = "juego.prefs";
+		for(int i = 0; i + 1 < args.Length; i += 2)
+		{
+			switch(args[i])
+			{
+				case "--ancho": ancho = int.Parse(args[i + 1]); break;
+				case "--alto": alto = int.Parse(args[i + 1]); break;
+				case "--dpi": dpi = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
+				case "--prefs": prefs = args[i + 1]; break;
+				case "--semilla": UnityEngine.Random.seed = int.Parse(args[i + 1]); break;
+			}
+		}
+		Anfitrion anfitrion = new Anfitrion();
+		anfitrion.Iniciar(ancho, alto, dpi, prefs);
+		string linea;
+		while(!anfitrion.Termino && (linea = Console.ReadLine()) != null)
+		{
+			anfitrion.Ejecutar(linea);
+		}
+		anfitrion.Terminar();
+		return 0;
+	}
+}
