@@ -32,9 +32,10 @@ public sealed class Sesion : IDisposable
 	}
 
 	/// <summary>Ends the program and starts it again on the same saved data.</summary>
-	public void Reiniciar(int ancho = 800, int alto = 1280, float dpi = 320)
+	public void Reiniciar(int ancho = 800, int alto = 1280, float dpi = 320, Action entreUnoYOtro = null)
 	{
 		anfitrion.Terminar();
+		if (entreUnoYOtro != null) entreUnoYOtro();
 		GooglePlayGames.PlayGamesPlatform.Reiniciar();
 		Iniciar(ancho, alto, dpi);
 	}
