@@ -163,6 +163,9 @@ public static class EscenaJuego
 		niveles.Add(NuevoNivel("Piernas abiertas", Nivel.TipoMuro.abrirPiernas, ManejadorTutorial.TipoTutorial.Nulo, 6, 4));
 		niveles.Add(NuevoNivel("Girar", Nivel.TipoMuro.girado, ManejadorTutorial.TipoTutorial.GirarDerecha, 6, 4));
 		niveles.Add(NuevoNivel("Saltar", Nivel.TipoMuro.saltar, ManejadorTutorial.TipoTutorial.Saltar, 6, 5));
+		// Un muro de salto no deja indices de hoyos: los lados normales le dan al tutorial los suyos.
+		niveles[6].tipoMuroIzq = Nivel.TipoMuro.normal;
+		niveles[6].tipoMuroDer = Nivel.TipoMuro.normal;
 		niveles.Add(NuevoNivel("Solido", Nivel.TipoMuro.solido, ManejadorTutorial.TipoTutorial.MoverIzquierda, 6, 5));
 		niveles.Add(NuevoNivel("Aleatorio", Nivel.TipoMuro.aleatorios, ManejadorTutorial.TipoTutorial.Nulo, 5, 5));
 		return niveles;

@@ -80,6 +80,7 @@ namespace UnityEngine
 			LlamarATodos("Update", true);
 			CorrerCorrutinas(false);
 			CorrerInvocaciones();
+			LlamarStarts();
 			LlamarATodos("LateUpdate", true);
 			foreach (GameObject go in Vivos())
 				if (go.activeInHierarchy)
