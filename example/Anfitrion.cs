@@ -14,7 +14,7 @@ public class Anfitrion
 {
 	public ServidorWeb servidor;
 
-	public void Iniciar(int ancho, int alto, float dpi, string archivoPrefs)
+	public void Iniciar(int ancho, int alto, float dpi, string archivoPrefs, int escena = 0)
 	{
 		EngineHost.Reiniciar();
 		PlayerPrefs.ArchivoPrefs = archivoPrefs;
@@ -28,7 +28,8 @@ public class Anfitrion
 		servidor.Iniciar();
 		EngineHost.RegisterScene(0, "Menu", EscenaMenu.Construir);
 		EngineHost.RegisterScene(1, "Juego", EscenaJuego.Construir);
-		Application.LoadLevel(0);
+		EngineHost.RegisterScene(2, "Inventario", EscenaInventario.Construir);
+		Application.LoadLevel(escena);
 		EngineHost.Frame();
 	}
 

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Arranca el juego como el reproductor de Android: opciones --ancho, --alto, --dpi (la pantalla),
-/// --prefs (el archivo de PlayerPrefs) y --semilla; luego lee comandos de la entrada estandar.
+/// --prefs (el archivo de PlayerPrefs), --semilla y --escena inventario (la escena de ejemplo del
+/// inventario en vez del menu); luego lee comandos de la entrada estandar.
 /// </summary>
 public static class Program
 {
@@ -13,6 +14,7 @@ public static class Program
 		int ancho = 800, alto = 1280;
 		float dpi = 320;
 		string prefs = "juego.prefs";
+		int escena = 0;
 		for(int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch(args[i])
@@ -22,10 +24,11 @@ public static class Program
 				case "--dpi": dpi = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
 				case "--prefs": prefs = args[i + 1]; break;
 				case "--semilla": UnityEngine.Random.seed = int.Parse(args[i + 1]); break;
+				case "--escena": escena = args[i + 1] == "inventario" ? 2 : 0; break;
 			}
 		}
 		Anfitrion anfitrion = new Anfitrion();
-		anfitrion.Iniciar(ancho, alto, dpi, prefs);
+		anfitrion.Iniciar(ancho, alto, dpi, prefs, escena);
 		string linea;
 		while(!anfitrion.Termino && (linea = Console.ReadLine()) != null)
 		{
