@@ -29,7 +29,8 @@ public class PanelLogros : MonoBehaviour {
 
 	public GameObject[] prefabLogro;
 
-	public IAchievement[] listaLogros;
+	// Empty until the achievements arrive, so Juego.AchievementMuros sees a list with no entries.
+	public IAchievement[] listaLogros = new IAchievement[0];
 
 	IAchievementDescription [] descripcionesLogros;
 
