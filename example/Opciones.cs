@@ -18,6 +18,8 @@ public class Opciones
 	public GameObject[] interfaz = new GameObject[2];
 	public List<UILabel> traducibles = new List<UILabel>();
 	public GUISkin skin;
+	/// <summary>La red de la publicidad de las escenas; la opcion --publicidad la cambia.</summary>
+	public static Publicidad.RedPublicidad redPublicidad = Publicidad.RedPublicidad.revmob;
 
 	public static readonly string[] nombresItems = { "Coins", "Slow time", "Invisibility", "Rockets", "Lifes" };
 	static readonly string[] llavesItems = { "monedas", "tiempoLento", "invisibilidad", "cohetes", "vidas" };
@@ -43,7 +45,7 @@ public class Opciones
 
 		o.ventana = Objeto("VentanaAlerta").AddComponent<VentanaAlerta>();
 		o.publicidad = Objeto("Publicidad").AddComponent<Publicidad>();
-		o.publicidad.redPublicidad = Publicidad.RedPublicidad.revmob;
+		o.publicidad.redPublicidad = redPublicidad;
 		o.publicidad.admobActivo = true;
 		o.admin = Objeto("AdministradorItems").AddComponent<AdministradorItems>();
 		o.admin.panelCompraCoins = compra;

@@ -22,6 +22,7 @@ public static class Program
 				case "--dpi": dpi = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
 				case "--prefs": prefs = args[i + 1]; break;
 				case "--semilla": UnityEngine.Random.seed = int.Parse(args[i + 1]); break;
+				case "--publicidad": Opciones.redPublicidad = (Publicidad.RedPublicidad)Enum.Parse(typeof(Publicidad.RedPublicidad), args[i + 1]); break;
 			}
 		}
 		Anfitrion anfitrion = new Anfitrion();
