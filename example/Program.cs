@@ -25,6 +25,7 @@ public static class Program
 				case "--prefs": prefs = args[i + 1]; break;
 				case "--semilla": UnityEngine.Random.seed = int.Parse(args[i + 1]); break;
 				case "--escena": escena = args[i + 1] == "inventario" ? 2 : 0; break;
+				case "--publicidad": Opciones.redPublicidad = (Publicidad.RedPublicidad)Enum.Parse(typeof(Publicidad.RedPublicidad), args[i + 1]); break;
 			}
 		}
 		Anfitrion anfitrion = new Anfitrion();
