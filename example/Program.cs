@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Arranca el juego como el reproductor de Android: opciones --ancho, --alto, --dpi (la pantalla),
-/// --prefs (el archivo de PlayerPrefs), --semilla y --escena inventario (la escena de ejemplo del
-/// inventario en vez del menu); luego lee comandos de la entrada estandar.
+/// --prefs (el archivo de PlayerPrefs), --semilla, --publicidad (la red de anuncios) y --escena
+/// inventario (la escena de ejemplo del inventario en vez del menu); luego lee comandos de la
+/// entrada estandar.
 /// </summary>
 public static class Program
 {
