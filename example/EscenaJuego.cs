@@ -23,6 +23,9 @@ public static class EscenaJuego
 		{ "disparo", "frente", 15 }, { "disparo", "abajo", 16 }, { "disparo", "dobladoDerecha", 17 }, { "disparo", "dobladoIzquierda", 18 }
 	};
 
+	// Los triggers y el cuerpo de colision no se tocan con el dedo: van en la capa Ignore Raycast.
+	const int CapaIgnorarRayos = 2;
+
 	public static void Construir()
 	{
 		GameObject camara = Objeto("Main Camera", null, "MainCamera");
@@ -42,16 +45,19 @@ public static class EscenaJuego
 
 		GameObject objetoPlataforma = Objeto("Plataforma", null, "Plataforma");
 		Caja(objetoPlataforma, new Vector3(3, 1, 3));
+		objetoPlataforma.layer = CapaIgnorarRayos;
 		Plataforma plataforma = objetoPlataforma.AddComponent<Plataforma>();
 		plataforma.juego = juego;
 		plataforma.escenario = escenario;
 		seguir.target = objetoPlataforma.transform;
 		GameObject respawn = Objeto("Respawn", objetoPlataforma, new Vector3(0, 0, -3));
 		respawn.tag = "Respawn";
+		respawn.layer = CapaIgnorarRayos;
 		Caja(respawn, new Vector3(12, 4, 0.5f));
 
 		GameObject objetoBase = Objeto("BaseJugador", objetoPlataforma, Vector3.zero);
-		Caja(objetoBase, new Vector3(1.5f, 0.5f, 1.5f));
+		// La base queda bajo los pies, para que el dedo toque las piernas por encima de ella.
+		Caja(objetoBase, new Vector3(1.5f, 0.5f, 1.5f)).center = new Vector3(0, -0.25f, 0);
 		BaseJugador baseJugador = objetoBase.AddComponent<BaseJugador>();
 		baseJugador.baseJugador = objetoBase;
 		baseJugador.juego = juego;
@@ -313,14 +319,15 @@ public static class EscenaJuego
 		Tronco tronco = troncoObjeto.AddComponent<Tronco>();
 		tronco.jugador = jugador;
 		tronco.camara = camara;
-		tronco.colliderTronco = Objeto("ColliderTronco", troncoObjeto);
+		tronco.colliderTronco = Objeto("ColliderTronco", troncoObjeto, Vector3.zero);
 		Caja(tronco.colliderTronco, new Vector3(0.8f, 0.8f, 0.5f));
-		tronco.colliderTroncoGirado = Objeto("ColliderTroncoGirado", troncoObjeto);
+		tronco.colliderTroncoGirado = Objeto("ColliderTroncoGirado", troncoObjeto, Vector3.zero);
 		Caja(tronco.colliderTroncoGirado, new Vector3(0.8f, 0.8f, 0.5f));
 		tronco.colliderTroncoGirado.SetActive(false);
 		GameObject colision = Objeto("Colision", robot, "Player");
 		colision.transform.localPosition = new Vector3(0, 1, 0);
 		Caja(colision, new Vector3(1, 2, 0.5f));
+		colision.layer = CapaIgnorarRayos;
 
 		IkGoal[] metas = {
 			Meta(robot, "MetaManoDer", AvatarIKGoal.RightHand, manoDer), Meta(robot, "MetaManoIzq", AvatarIKGoal.LeftHand, manoIzq),
@@ -426,9 +433,11 @@ public static class EscenaJuego
 		// El trigger final va primero: ControlEscenario le da la seccion siguiente al primero que encuentra.
 		GameObject fin = Objeto("TriggerFinSeccion", recta, new Vector3(0, 0.5f, largo));
 		Caja(fin, new Vector3(20, 4, 1));
+		fin.layer = CapaIgnorarRayos;
 		fin.AddComponent<TriggerTunel>().tipoTriggerTunel = TriggerTunel.TipoTriggerTunel.finalSeccion;
 		GameObject inicio = Objeto("TriggerInicioSeccion", recta, new Vector3(0, 0.5f, 10));
 		Caja(inicio, new Vector3(20, 4, 1));
+		inicio.layer = CapaIgnorarRayos;
 		inicio.AddComponent<TriggerTunel>().tipoTriggerTunel = TriggerTunel.TipoTriggerTunel.inicioSeccion;
 		Objeto("PuntoFinal", recta, new Vector3(0, 0, largo));
 		escenario.seccionRecta = recta;
@@ -470,6 +479,7 @@ public static class EscenaJuego
 		{
 			GameObject trigger = Objeto("TriggerCompuerta" + (i + 1), tunel, i == 0 ? "TrigerInicialCompuerta" : null);
 			Caja(trigger, new Vector3(12, 6, 1));
+			trigger.layer = CapaIgnorarRayos;
 			cambios[i] = trigger.AddComponent<TriggerCambioSkybox>();
 		}
 		GameObject compuerta1 = Objeto("Compuerta1", tunel, new Vector3(-2.5f, 0, 0));
@@ -496,8 +506,9 @@ public static class EscenaJuego
 		manejador.baseJugador = baseJugador;
 		manejador.sonidoDeslizar = Sonido("tutorialDeslizar");
 		manejador.sonidoValidar = Sonido("tutorialValidar");
-		manejador.posInicial = Objeto("TutorialPosInicial").transform;
-		manejador.posFinal = Objeto("TutorialPosFinal").transform;
+		// Los puntos de la guia van con la base, para que la guia siga al jugador.
+		manejador.posInicial = Objeto("TutorialPosInicial", baseJugador.gameObject).transform;
+		manejador.posFinal = Objeto("TutorialPosFinal", baseJugador.gameObject).transform;
 		int tipos = System.Enum.GetValues(typeof(ManejadorTutorial.TipoTutorial)).Length;
 		manejador.prefabsTutorial = new GameObject[tipos];
 		for(int i = 0; i < tipos; i++)
@@ -508,8 +519,8 @@ public static class EscenaJuego
 			guia.AddComponent<TrailRenderer>().enabled = false;
 			Tutorial tutorial = guia.AddComponent<Tutorial>();
 			tutorial.tipoTutorial = tipo;
-			tutorial.posInicial = Objeto("PosInicial", guia).transform;
-			tutorial.posFinal = Objeto("PosFinal", guia).transform;
+			tutorial.posInicial = manejador.posInicial;
+			tutorial.posFinal = manejador.posFinal;
 			manejador.prefabsTutorial[i] = guia;
 		}
 		return manejador;

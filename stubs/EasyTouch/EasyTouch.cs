@@ -109,7 +109,8 @@ public static class EasyTouch
 		return movement.x > 0f ? SwipeType.Right : SwipeType.Left;
 	}
 
-	// The object whose active, enabled collider is nearest along the main camera's ray through the point.
+	// The object whose active, enabled collider is nearest along the main camera's ray through the point;
+	// colliders on the Ignore Raycast layer (2) are passed over, as Unity's raycasts do.
 	static GameObject Pick(Vector2 screenPoint)
 	{
 		Camera camera = Camera.main;
@@ -119,7 +120,7 @@ public static class EasyTouch
 		float nearestDistance = Mathf.Infinity;
 		foreach (Collider collider in UnityEngine.Object.FindObjectsOfType<Collider>())
 		{
-			if (!collider.enabled || !collider.gameObject.activeInHierarchy) continue;
+			if (!collider.enabled || !collider.gameObject.activeInHierarchy || collider.gameObject.layer == 2) continue;
 			RaycastHit hit;
 			if (collider.Raycast(ray, out hit, Mathf.Infinity) && hit.distance < nearestDistance)
 			{
