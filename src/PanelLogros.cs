@@ -29,7 +29,7 @@ public class PanelLogros : MonoBehaviour {
 
 	public GameObject[] prefabLogro;
 
-	public IAchievement[] listaLogros;
+	public IAchievement[] listaLogros = new IAchievement[0];
 
 	IAchievementDescription [] descripcionesLogros;
 
