@@ -92,7 +92,7 @@ public class Anfitrion
 					Arrastrar(PuntoEnPantalla(go), new Vector2(Numero(p[2]), Numero(p[3])));
 				return;
 			case "contact":
-				Contacto(p[1], p[2]);
+				Contacto(p[1], p[2], p.Length > 3 && p[3] == "nearest");
 				break;
 			case "screen":
 				Pantalla();
@@ -156,12 +156,13 @@ public class Anfitrion
 		EngineHost.Frame();
 	}
 
-	void Contacto(string a, string b)
+	/// <summary>Con "nearest", cada A toca solo el B mas cercano: la pista repite sus piezas y sus triggers.</summary>
+	void Contacto(string a, string b, bool cercano)
 	{
 		GameObject[] unos = Buscar(a).Where(g => g.activeInHierarchy).ToArray();
 		GameObject[] otros = Buscar(b).Where(g => g.activeInHierarchy).ToArray();
 		foreach(GameObject x in unos)
-			foreach(GameObject y in otros)
+			foreach(GameObject y in cercano ? otros.OrderBy(o => Vector3.Distance(o.transform.position, x.transform.position)).Take(1).ToArray() : otros)
 			{
 				if(x == y || !x || !y)
 					continue;
