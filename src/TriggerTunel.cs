@@ -58,7 +58,7 @@ public class TriggerTunel : MonoBehaviour
 		}
 		else if(!triggerActivoSalida)
 		{
-			triggerActivoSalida = false;
+			triggerActivoSalida = true;
 			juego.LlegoFinSeccion(finSeccion, transform);
 		}
 	}

@@ -88,7 +88,8 @@ public class PistaTests
 		float rumbo = Angulo(salida.eulerAngles.y);
 		Plataforma plataforma = Sesion.Componente<Plataforma>("Plataforma");
 
-		s.Correr("contact Plataforma TriggerFinSeccion nearest", "wait 1.7");
+		// A second touch of the same end trigger starts no second turn.
+		s.Correr("contact Plataforma TriggerFinSeccion nearest", "wait 0.5", "contact Plataforma TriggerFinSeccion nearest", "wait 1.2");
 		// 90 degrees at ten times the speed of 5: 1.8 s.
 		Assert.True(plataforma._girando);
 		Assert.Equal("ayudanteGiro", plataforma.transform.parent.name);
