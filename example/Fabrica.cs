@@ -24,11 +24,6 @@ public static class Fabrica
 		return go;
 	}
 
-	public static T Con<T>(this GameObject go) where T : Component
-	{
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
-
 	/// <summary>Un objeto en blanco que solo se copia: no esta en la escena.</summary>
 	public static GameObject Prefab(string nombre, string tag = null)
 	{
@@ -83,10 +78,5 @@ public static class Fabrica
 	public static Texture2D Textura(string nombre)
 	{
 		return new Texture2D(64, 64) { name = nombre };
-	}
-
-	public static T[] Par<T>(T portrait, T landscape)
-	{
-		return new T[] { portrait, landscape };
 	}
 }
