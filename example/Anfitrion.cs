@@ -165,13 +165,20 @@ public class Anfitrion
 		foreach(GameObject x in unos)
 			foreach(GameObject y in cercano ? otros.OrderBy(o => Vector3.Distance(o.transform.position, x.transform.position)).Take(1).ToArray() : otros)
 			{
-				if(x == y || !x || !y)
+				if(x == y || !x || !y || Apagado(x) || Apagado(y))
 					continue;
 				Debug.Log("Contact: " + x.name + " - " + y.name);
 				x.SendMessage("OnTriggerEnter", y.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
 				if(x && y)
 					y.SendMessage("OnTriggerEnter", x.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
 			}
+	}
+
+	/// <summary>La física no toca un collider apagado.</summary>
+	static bool Apagado(GameObject go)
+	{
+		Collider c = go.GetComponent<Collider>();
+		return c != null && !c.enabled;
 	}
 
 	void Pantalla()

@@ -112,7 +112,7 @@ public class Opciones
 		List<UILabel> t = traducibles;
 		GameObject opciones = Objeto("PanelOpciones", interfaz[i]);
 		m.panelOpciones = Agregar(m.panelOpciones, i, opciones);
-		m.labelTituloPanel = Agregar(m.labelTituloPanel, i, Etiqueta("TituloPanel", opciones, "Session"));
+		m.labelTituloPanel = Agregar(m.labelTituloPanel, i, Etiqueta("TituloPanel", opciones, "Session", t));
 		Etiqueta("BotonSession", opciones, "Session", t);
 		GameObject botonTienda = Etiqueta("BotonTienda", opciones, "Store", t).gameObject;
 		m.botonPanelTienda = Agregar(m.botonPanelTienda, i, botonTienda.AddComponent<UIAnchor>());

@@ -331,6 +331,7 @@ public class Hud : MonoBehaviour {
 	
 	public void OnBotonPausaTochUp(Vector3 posicion){
 		juego.PausarJuego();
+		MostrarMenuPausa();
 	}
 	
 	public void OnButtonDespausarTochUp(Vector3 posicion)

@@ -882,6 +882,7 @@ public class Juego : MonoBehaviour
 
 	public void MostrarLeaderBoard()
 	{
+		menuJuego.ClicScores();
 	}
 
 	/// <summary>

@@ -199,8 +199,9 @@ public class CarreraTests
 			Assert.True(juego.plataforma.acelerando);
 			s.Correr("click MenuJuego OnHoverOut_Acelerar");
 			Assert.False(juego.plataforma.acelerando);
-			s.Correr("tap 700 1200");
+			string menu = s.Correr("tap 700 1200", "screen");
 			Assert.True(juego.EstaEstadoPausado());
+			Assert.Contains("IMGUI Button: Continue", menu);
 		}
 	}
 
@@ -242,6 +243,8 @@ public class CarreraTests
 			Assert.Contains("Sound: moneda", recogida);
 			Assert.Equal(2, juego.adminItems.itemMoneda.cantidad);
 			Assert.False(moneda.collider.enabled);
+			s.Correr("contact Moneda Player");
+			Assert.Equal(2, juego.adminItems.itemMoneda.cantidad);
 			s.Correr("wait 3");
 			Assert.False(moneda);
 		}
@@ -295,6 +298,8 @@ public class CarreraTests
 			s.Correr("gui btnSaveMe");
 			Assert.True(juego.EstaEstadoJugando());
 			Assert.DoesNotContain("btnSaveMe", s.Correr("wait 0.1", "screen"));
+			juego.PausarJuego();
+			Assert.Contains("Label TituloRank: Rank", s.Correr("click Hud MostrarMenuPausa", "gui Scores", "screen"));
 		}
 	}
 }

@@ -10,7 +10,7 @@ public class MenuTests
 	{
 		using (var s = new Sesion())
 		{
-			s.Correr("click MenuOpciones ClicEspanol", "click MenuPrincipal ClicOpciones");
+			Assert.Contains("Label TituloPanel: Sesion", s.Correr("click MenuOpciones ClicEspanol", "click MenuPrincipal ClicOpciones", "screen"));
 			Assert.Contains("Label TituloPanel: Tienda", s.Correr("click MenuOpciones ClicPanelTienda", "screen"));
 			Assert.Contains("Label TituloPanel: Configuracion", s.Correr("click MenuOpciones ClicPanelConfiguracion", "screen"));
 			s.Correr("click MenuOpciones ClicBtnCerrar");
