@@ -29,7 +29,6 @@ public static class EasyTouch
 
 	// The finger on the screen, null when none is.
 	static Finger finger;
-	static float startTime;
 
 	// ---- for the host: a touch at a screen point (pixels, y upward), handled at the start of the
 	// next frame as the plug-in's own Update would ----
@@ -48,7 +47,6 @@ public static class EasyTouch
 		finger.phase = TouchPhase.Began;
 		finger.gesture = GestureType.Tap;
 		finger.pickedObject = Pick(position);
-		startTime = Time.time;
 		Raise(g => { if (On_TouchStart != null) On_TouchStart(g); });
 		Raise(g => { if (On_TouchDown != null) On_TouchDown(g); });
 	}
@@ -92,9 +90,7 @@ public static class EasyTouch
 		gesture.position = finger.position;
 		gesture.deltaPosition = finger.deltaPosition;
 		gesture.deltaTime = finger.deltaTime;
-		gesture.actionTime = Time.time - startTime;
 		gesture.swipeVector = finger.position - finger.startPosition;
-		gesture.swipeLength = gesture.swipeVector.magnitude;
 		gesture.swipe = GetSwipe(gesture.swipeVector);
 		gesture.pickObject = finger.pickedObject;
 		try { raise(gesture); }
@@ -139,11 +135,8 @@ public class Gesture
 	public Vector2 startPosition;
 	public Vector2 position;
 	public Vector2 deltaPosition;
-	// Seconds since the finger went down.
-	public float actionTime;
 	public float deltaTime;
 	public EasyTouch.SwipeType swipe;
-	public float swipeLength;
 	public Vector2 swipeVector;
 	// The object picked where the finger went down, the same for every event of the touch.
 	public GameObject pickObject;

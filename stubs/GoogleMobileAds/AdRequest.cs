@@ -5,8 +5,6 @@ namespace GoogleMobileAds.Api
 {
 	public class AdRequest
 	{
-		public const string TestDeviceSimulator = "SIMULATOR";
-
 		readonly List<string> dispositivosPrueba;
 		readonly Dictionary<string, string> extras;
 
@@ -17,8 +15,6 @@ namespace GoogleMobileAds.Api
 			TagForChildDirectedTreatment = builder.paraNinos;
 		}
 
-		public List<string> TestDevices { get { return new List<string>(dispositivosPrueba); } }
-		public Dictionary<string, string> Extras { get { return new Dictionary<string, string>(extras); } }
 		public bool? TagForChildDirectedTreatment { get; private set; }
 
 		public override string ToString()

@@ -113,12 +113,6 @@ public class RevMobBanner
 		revmob.Mostrado("Banner");
 	}
 
-	public void Hide()
-	{
-		if (!liberado)
-			Debug.Log("RevMob: banner at " + lugar + " hidden");
-	}
-
 	public void Release()
 	{
 		if (!liberado)

@@ -88,8 +88,6 @@ namespace UnityEngine
 		public void SetLookAtWeight(float w) { pesoMirada = w; }
 		public void SetIKPositionWeight(AvatarIKGoal meta, float w) { pesoIk[(int)meta] = Mathf.Clamp01(w); }
 		public void SetIKPosition(AvatarIKGoal meta, Vector3 p) { posicionIk[(int)meta] = p; }
-		public Vector3 GetIKPosition(AvatarIKGoal meta) { return posicionIk[(int)meta]; }
-		public float GetIKPositionWeight(AvatarIKGoal meta) { return pesoIk[(int)meta]; }
 
 		void Iniciar()
 		{
@@ -150,8 +148,6 @@ namespace UnityEngine
 		public void AddEvent(AnimationEvent e) { events.Add(e); }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
 	public class AnimationState
 	{
 		public string name;
@@ -159,7 +155,6 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1;
 		public bool enabled;
-		public WrapMode wrapMode;
 		public float length { get { return clip.length; } }
 	}
 
@@ -189,7 +184,6 @@ namespace UnityEngine
 		public AnimationState this[string nombre] { get { return Estados().FirstOrDefault(s => s.name == nombre); } }
 		public IEnumerator GetEnumerator() { return Estados().GetEnumerator(); }
 		public bool isPlaying { get { return actual != null; } }
-		public bool IsPlaying(string nombre) { return actual != null && actual.name == nombre; }
 
 		public bool Play(string nombre)
 		{

@@ -43,7 +43,6 @@ namespace UnityEngine
 			if (i < 0) { nombresFloat.Add(nombre); valoresFloat.Add(valor); } else valoresFloat[i] = valor;
 		}
 		public float GetFloat(string nombre) { int i = nombresFloat.IndexOf(nombre); return i < 0 ? 0 : valoresFloat[i]; }
-		public bool HasProperty(string nombre) { return nombresFloat.Contains(nombre); }
 		public bool SetPass(int pase) { return true; }
 	}
 
@@ -90,13 +89,11 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer { public float time = 1; }
-	public class MeshFilter : Component { }
 
 	/// <summary>A box, for raycasts; no physics runs (contacts come from the host).</summary>
 	public class Collider : Component
 	{
 		[SerializeField] bool m_Enabled = true;
-		public bool isTrigger = true;
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
@@ -133,19 +130,12 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider { }
 	public class MeshCollider : Collider { }
-	public class SphereCollider : Collider { public float radius = 0.5f; }
-	public class CapsuleCollider : Collider { }
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
-		public bool isKinematic;
-		public bool useGravity = true;
-		public float mass = 1;
 		[SerializeField] Vector3 fuerzas;
-		public Vector3 fuerzaAcumulada { get { return fuerzas; } }
 		public void AddForce(Vector3 f) { fuerzas = fuerzas + f; }
 		public void AddForce(Vector3 f, ForceMode modo) { AddForce(f); }
 	}
@@ -161,9 +151,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1;
 		public bool loop;
-		public bool playOnAwake;
 		[SerializeField] float sonandoHasta = -1;
 
 		public bool isPlaying { get { return Time.time < sonandoHasta; } }
@@ -178,14 +166,11 @@ namespace UnityEngine
 			sonandoHasta = Math.Max(sonandoHasta, Time.time + c.length);
 		}
 	}
-	public class AudioListener : Behaviour { }
 
 	/// <summary>A plain perspective projection from the camera's pose.</summary>
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main

@@ -11,7 +11,6 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
@@ -42,7 +41,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !EsNulo(o); }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && EsNulo(this)); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public int GetInstanceID() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
@@ -51,8 +49,6 @@ namespace UnityEngine
 			if (EsNulo(obj)) return;
 			EngineHost.ProgramarDestruccion(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (!EsNulo(obj)) EngineHost.Destruir(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static Object Instantiate(Object original) { return Clonador.Clonar(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clonador.Clonar(original, position, rotation); }
@@ -176,10 +172,6 @@ namespace UnityEngine
 			if (!recibido && opciones == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + metodo + " has no receiver!");
 		}
-		public void BroadcastMessage(string metodo, object valor, SendMessageOptions opciones)
-		{
-			foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>()) Mensajes.Enviar(m, metodo, valor, true);
-		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -203,8 +195,6 @@ namespace UnityEngine
 			return EngineHost.Vivos().FirstOrDefault(g => g.name == nombre && g.activeInHierarchy);
 		}
 		public static GameObject FindWithTag(string tag) { return EngineHost.Vivos().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineHost.Vivos().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 	}
 
 	public class Component : Object
@@ -272,7 +262,6 @@ namespace UnityEngine
 	{
 		internal bool despierto, iniciado, habilitadoLlamado;
 		internal readonly List<Coroutine> corrutinas = new List<Coroutine>();
-		public bool useGUILayout = true;
 
 		public static void print(object mensaje) { Debug.Log(mensaje); }
 

@@ -12,16 +12,13 @@ namespace UnityEngine
 	public enum SystemLanguage { Chinese = 6, English = 10, Spanish = 34, Unknown = 42 }
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Time
 	{
 		public static float deltaTime = 1f / 30f;
 		public static float time;
-		public static float timeScale = 1;
 		public static int frameCount;
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 	}
 
 	public static class Screen
@@ -30,12 +27,10 @@ namespace UnityEngine
 		public static int height = 1280;
 		public static float dpi = 320;
 		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-		public static bool sleepTimeout;
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -64,12 +59,9 @@ namespace UnityEngine
 		internal static void Reiniciar() { soltadas.Clear(); toques.Clear(); mousePosition = Vector3.zero; }
 
 		public static bool GetKeyUp(KeyCode k) { return soltadas.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return false; }
-		public static bool GetKey(KeyCode k) { return false; }
 		public static int touchCount { get { return toques.Count; } }
 		public static Touch GetTouch(int i) { return toques[i]; }
 		public static Touch[] touches { get { return toques.ToArray(); } }
-		public static bool GetMouseButton(int b) { return toques.Count > 0; }
 	}
 
 	public static class Application
@@ -99,14 +91,11 @@ namespace UnityEngine
 	{
 		public float progress;
 		public bool isDone;
-		public bool allowSceneActivation = true;
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceName = "Host";
-		public static string deviceModel = "Host";
-		public static string deviceUniqueIdentifier = "0";
 	}
 
 	public static class Debug
@@ -150,8 +139,6 @@ namespace UnityEngine
 			File.WriteAllLines(ArchivoPrefs, Valores().Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
 		}
 		public static bool HasKey(string k) { return Valores().ContainsKey(k); }
-		public static void DeleteKey(string k) { Valores().Remove(k); }
-		public static void DeleteAll() { Valores().Clear(); }
 		public static void SetInt(string k, int v) { Valores()[k] = v.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string k, float v) { Valores()[k] = v.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetString(string k, string v) { Valores()[k] = v ?? string.Empty; }

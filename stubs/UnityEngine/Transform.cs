@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Transform, a real hierarchy with Unity's rules (setting parent
-// keeps the world pose, Translate and Rotate in local space by default).
+// keeps the world pose, Translate and Rotate in local space).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -67,7 +67,6 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
-		public void SetParent(Transform p) { parent = p; }
 		public Transform root { get { Transform t = this; while (t.padre != null) t = t.padre; return t; } }
 		public int childCount { get { return hijos.Count; } }
 		public Transform GetChild(int i) { return hijos[i]; }
@@ -86,7 +85,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string nombre) { return Find(nombre); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.padre) if (t == p) return true; return false; }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -101,22 +99,12 @@ namespace UnityEngine
 			return new Vector3(Div(r.x, escalaLocal.x), Div(r.y, escalaLocal.y), Div(r.z, escalaLocal.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 d) { Translate(d, Space.Self); }
-		public void Translate(Vector3 d, Space espacio) { position = position + (espacio == Space.Self ? TransformDirection(d) : d); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space espacio) { Translate(new Vector3(x, y, z), espacio); }
+		public void Translate(Vector3 d) { position = position + TransformDirection(d); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space espacio)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (espacio == Space.Self) rotLocal = rotLocal * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space espacio) { Rotate(new Vector3(x, y, z), espacio); }
+		public void Rotate(Vector3 euler) { rotLocal = rotLocal * Quaternion.Euler(euler); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eje, float angulo) { rotLocal = rotLocal * Quaternion.AngleAxis(angulo, eje); }
 
 		public void LookAt(Vector3 punto) { LookAt(punto, Vector3.up); }
