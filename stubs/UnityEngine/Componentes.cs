@@ -131,13 +131,11 @@ namespace UnityEngine
 	public class BoxCollider : Collider { }
 	public class MeshCollider : Collider { }
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		[SerializeField] Vector3 fuerzas;
 		public void AddForce(Vector3 f) { fuerzas = fuerzas + f; }
-		public void AddForce(Vector3 f, ForceMode modo) { AddForce(f); }
 	}
 
 	public class AudioClip : Object

@@ -105,7 +105,6 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 euler) { rotLocal = rotLocal * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 eje, float angulo) { rotLocal = rotLocal * Quaternion.AngleAxis(angulo, eje); }
 
 		public void LookAt(Vector3 punto) { LookAt(punto, Vector3.up); }
 		public void LookAt(Vector3 punto, Vector3 arriba)
