@@ -284,6 +284,9 @@ public static class EscenaJuego
 
 		RuntimeAnimatorController controlador = new RuntimeAnimatorController { name = "ControladorJugador" };
 		controlador.estados.AddRange(estados);
+		// El clip del salto levanta los dos pies por encima de la base: el salto no tiene IK propio.
+		Vector3 pies = new Vector3(0, 0.8f, 0);
+		controlador.poses["Base.salto"] = new Vector3[] { pies, pies, Vector3.zero, Vector3.zero };
 		animatorJugador.animator = animator;
 		animatorJugador.parametroTransicion = "transicion";
 		animatorJugador.parametroDireccionCurva = "direccionCurva";

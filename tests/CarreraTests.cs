@@ -199,6 +199,8 @@ public class CarreraTests
 			Assert.True(juego.plataforma.acelerando);
 			s.Correr("click MenuJuego OnHoverOut_Acelerar");
 			Assert.False(juego.plataforma.acelerando);
+			s.Correr("down 720 150", "up 300 700");
+			Assert.False(juego.plataforma.acelerando);
 			s.Correr("tap 700 1200");
 			Assert.True(juego.EstaEstadoPausado());
 		}
@@ -275,6 +277,8 @@ public class CarreraTests
 			foreach (Extremidad pierna in ik.listaExtremidades.Skip(2)) pierna.ikGoal.ikWeight = 0;
 			s.Correr("wait 0.6");
 			Assert.False(juego.referenciasJugador.jetPackEfecto.activeSelf);
+			s.Correr("swipe up ColliderTronco", "wait 1");
+			Assert.True(juego.referenciasJugador.jetPackEfecto.activeSelf);
 		}
 	}
 

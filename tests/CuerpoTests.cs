@@ -161,6 +161,7 @@ public class CuerpoTests
 			s.Correr("down " + centro, "up 100 " + y, "wait 0.5");
 			Assert.True(brazo.indiceColliderCercano > 0);
 			Assert.True(Vector3.Distance(brazo.ikGoal.hueso.position, brazo.colliderPuntos[brazo.indiceColliderCercano].position) < 0.01f);
+			Assert.DoesNotContain("Exception", s.Correr("down 100 300", "up 100 900", "wait 0.5"));
 		}
 	}
 

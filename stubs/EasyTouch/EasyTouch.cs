@@ -30,13 +30,25 @@ public static class EasyTouch
 	// The finger on the screen, null when none is.
 	static Finger finger;
 	static float startTime;
+	// The frame that handles the host's last touch, in which the finger raises only that touch's events.
+	static int frameDelHost;
 
 	// ---- for the host: a touch at a screen point (pixels, y upward), handled at the start of the
 	// next frame as the plug-in's own Update would ----
 
-	public static void FingerDown(Vector2 position) { EngineHost.Later(() => Down(position)); }
-	public static void FingerMove(Vector2 position) { EngineHost.Later(() => Move(position)); }
-	public static void FingerUp(Vector2 position) { EngineHost.Later(() => Up(position)); }
+	public static void FingerDown(Vector2 position) { Later(() => Down(position)); }
+	public static void FingerMove(Vector2 position) { Later(() => Move(position)); }
+	public static void FingerUp(Vector2 position) { Later(() => Up(position)); }
+
+	static void Later(Action action) { frameDelHost = Time.frameCount + 1; EngineHost.Later(action); }
+
+	// On_TouchDown on every frame while the finger is down, at its current position.
+	static void Held(Finger held)
+	{
+		if (finger != held) return;
+		if (frameDelHost != Time.frameCount) Raise(g => { if (On_TouchDown != null) On_TouchDown(g); });
+		EngineHost.Later(() => Held(held));
+	}
 
 	static void Down(Vector2 position)
 	{
@@ -51,6 +63,8 @@ public static class EasyTouch
 		startTime = Time.time;
 		Raise(g => { if (On_TouchStart != null) On_TouchStart(g); });
 		Raise(g => { if (On_TouchDown != null) On_TouchDown(g); });
+		Finger held = finger;
+		EngineHost.Later(() => Held(held));
 	}
 
 	static void Move(Vector2 position)
@@ -61,10 +75,12 @@ public static class EasyTouch
 		finger.deltaPosition = position - finger.oldPosition;
 		finger.deltaTime = Time.deltaTime;
 		finger.phase = TouchPhase.Moved;
-		if (finger.gesture != GestureType.Drag && (position - finger.startPosition).magnitude > stationaryTolerance)
+		Raise(g => { if (On_TouchDown != null) On_TouchDown(g); });
+		// A touch that started on nothing is a swipe, and raises no drag.
+		if (finger.gesture == GestureType.Tap && (position - finger.startPosition).magnitude > stationaryTolerance)
 		{
-			finger.gesture = GestureType.Drag;
-			Raise(g => { if (On_DragStart != null) On_DragStart(g); });
+			finger.gesture = finger.pickedObject != null ? GestureType.Drag : GestureType.Swipe;
+			if (finger.gesture == GestureType.Drag) Raise(g => { if (On_DragStart != null) On_DragStart(g); });
 		}
 		if (finger.gesture == GestureType.Drag) Raise(g => { if (On_Drag != null) On_Drag(g); });
 	}
@@ -77,7 +93,7 @@ public static class EasyTouch
 		finger.deltaPosition = Vector2.zero;
 		Raise(g => { if (On_TouchUp != null) On_TouchUp(g); });
 		if (finger.gesture == GestureType.Drag) Raise(g => { if (On_DragEnd != null) On_DragEnd(g); });
-		else Raise(g => { if (On_SimpleTap != null) On_SimpleTap(g); });
+		else if (finger.gesture == GestureType.Tap) Raise(g => { if (On_SimpleTap != null) On_SimpleTap(g); });
 		finger = null;
 	}
 

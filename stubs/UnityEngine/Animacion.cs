@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Animator (parameters, and states with timed transitions from a
-// controller that the scene gives; IK goals move the bones that the scene names, as an avatar would)
+// controller that the scene gives; IK goals move the bones that the scene names, as an avatar would,
+// on top of the offset that the state's clip puts on them)
 // and the legacy Animation (clips with a length, events sent as messages, and an optional move).
 using System.Collections;
 using System.Collections.Generic;
@@ -29,6 +30,9 @@ namespace UnityEngine
 	{
 		public List<string> estados = new List<string>();
 		public List<Transicion> transiciones = new List<Transicion>();
+		/// <summary>The offset that a state's clip puts on the IK goals' bones (indexed by AvatarIKGoal)
+		/// from their rest pose; a state not listed leaves them at rest.</summary>
+		public Dictionary<string, Vector3[]> poses = new Dictionary<string, Vector3[]>();
 
 		public class Transicion
 		{
@@ -128,9 +132,18 @@ namespace UnityEngine
 				Transform hueso = huesosIk[i];
 				if (hueso == null) continue;
 				if (!reposo[i].HasValue) reposo[i] = hueso.localPosition;
-				hueso.localPosition = reposo[i].Value;
+				Vector3 pose = Pose(estado, i);
+				if (enTransicion) pose = Vector3.Lerp(pose, Pose(destino, i), tiempoTransicion / duracionTransicion);
+				hueso.localPosition = reposo[i].Value + pose;
 				if (pesoIk[i] > 0) hueso.position = Vector3.Lerp(hueso.position, posicionIk[i], pesoIk[i]);
 			}
+		}
+
+		Vector3 Pose(int hash, int meta)
+		{
+			foreach (KeyValuePair<string, Vector3[]> p in runtimeAnimatorController.poses)
+				if (StringToHash(p.Key) == hash) return p.Value[meta];
+			return Vector3.zero;
 		}
 	}
 
