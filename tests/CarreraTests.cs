@@ -199,6 +199,8 @@ public class CarreraTests
 			Assert.True(juego.plataforma.acelerando);
 			s.Correr("click MenuJuego OnHoverOut_Acelerar");
 			Assert.False(juego.plataforma.acelerando);
+			s.Correr("down 720 150", "up 300 700");
+			Assert.False(juego.plataforma.acelerando);
 			string menu = s.Correr("tap 700 1200", "screen");
 			Assert.True(juego.EstaEstadoPausado());
 			Assert.Contains("IMGUI Button: Continue", menu);
@@ -278,6 +280,8 @@ public class CarreraTests
 			foreach (Extremidad pierna in ik.listaExtremidades.Skip(2)) pierna.ikGoal.ikWeight = 0;
 			s.Correr("wait 0.6");
 			Assert.False(juego.referenciasJugador.jetPackEfecto.activeSelf);
+			s.Correr("swipe up ColliderTronco", "wait 1");
+			Assert.True(juego.referenciasJugador.jetPackEfecto.activeSelf);
 		}
 	}
 
