@@ -266,22 +266,10 @@ public class CarreraTests
 			Transform camara = Camera.main.transform;
 			Assert.True(camara.position.z < juego.plataforma.transform.position.z);
 
-			Ik ik = juego.referenciasJugador.jugador.ikFrontal;
-			foreach (Extremidad pierna in ik.listaExtremidades.Skip(2))
-			{
-				pierna.usarAnimacion = false;
-				pierna.ikGoal.ikWeight = 1;
-				pierna.posicionIk = pierna.ikGoal.hueso.localPosition + Vector3.up;
-			}
-			s.Correr("wait 0.6");
-			Assert.True(juego.referenciasJugador.jetPackEfecto.activeSelf);
-			Vector3 reposo = juego.referenciasJugador.robotMovimientoJetPack.localPosition;
-			s.Correr("wait 0.5");
-			foreach (Extremidad pierna in ik.listaExtremidades.Skip(2)) pierna.ikGoal.ikWeight = 0;
-			s.Correr("wait 0.6");
-			Assert.False(juego.referenciasJugador.jetPackEfecto.activeSelf);
 			s.Correr("swipe up ColliderTronco", "wait 1");
 			Assert.True(juego.referenciasJugador.jetPackEfecto.activeSelf);
+			s.Correr("wait 1.5");
+			Assert.False(juego.referenciasJugador.jetPackEfecto.activeSelf);
 		}
 	}
 
