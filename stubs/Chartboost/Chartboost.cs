@@ -9,18 +9,10 @@ namespace Chartboost
 #pragma warning disable 0067
 	public static class CBManager
 	{
-		public static event Action<string> didFailToLoadInterstitialEvent;
-		public static event Action<string> didDismissInterstitialEvent;
-		public static event Action<string> didCloseInterstitialEvent;
 		public static event Action<string> didClickInterstitialEvent;
-		public static event Action<string> didCacheInterstitialEvent;
 		public static event Action<string> didShowInterstitialEvent;
 
-		public static event Action didFailToLoadMoreAppsEvent;
-		public static event Action didDismissMoreAppsEvent;
 		public static event Action didCloseMoreAppsEvent;
-		public static event Action didClickMoreAppsEvent;
-		public static event Action didCacheMoreAppsEvent;
 		public static event Action didShowMoreAppsEvent;
 #pragma warning restore 0067
 

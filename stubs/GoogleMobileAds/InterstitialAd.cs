@@ -9,7 +9,6 @@ namespace GoogleMobileAds.Api
 	{
 		readonly string adUnitId;
 		bool cargado;
-		bool destruido;
 
 		public event EventHandler<EventArgs> AdLoaded;
 
@@ -20,12 +19,8 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
-			if (destruido)
-				return;
 			Debug.Log("AdMob: interstitial " + adUnitId + " loading (" + request + ")");
 			EngineHost.Later(() => {
-				if (destruido)
-					return;
 				cargado = true;
 				Debug.Log("AdMob: interstitial " + adUnitId + " loaded");
 				if (AdLoaded != null)
@@ -35,7 +30,7 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded()
 		{
-			return cargado && !destruido;
+			return cargado;
 		}
 
 		/// <summary>Prints the interstitial it would show; nothing is shown before the ad has loaded.</summary>
@@ -48,12 +43,6 @@ namespace GoogleMobileAds.Api
 			}
 			Debug.Log("AdMob: would show interstitial " + adUnitId);
 			cargado = false;
-		}
-
-		public void Destroy()
-		{
-			destruido = true;
-			Debug.Log("AdMob: interstitial " + adUnitId + " destroyed");
 		}
 	}
 }

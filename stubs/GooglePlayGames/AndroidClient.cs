@@ -26,7 +26,6 @@ namespace GooglePlayGames.Android
 			public string id;
 			public string nombre;
 			public long valor;
-			public DateTime fecha;
 		}
 
 		// Static, so what was reported lasts through scene changes for the whole run.
@@ -111,13 +110,12 @@ namespace GooglePlayGames.Android
 				Entrada propia = tabla.Find(e => e.id == id);
 				if (propia == null)
 				{
-					propia = new Entrada { id = id, nombre = nombre, valor = score, fecha = DateTime.Now };
+					propia = new Entrada { id = id, nombre = nombre, valor = score };
 					tabla.Add(propia);
 				}
 				else if (score > propia.valor)
 				{
 					propia.valor = score;
-					propia.fecha = DateTime.Now;
 				}
 				Debug.Log("Play Games: score " + score + " sent to " + leaderboardId + " for " + nombre + " (best " + propia.valor + ")");
 				hecho = true;
@@ -148,7 +146,6 @@ namespace GooglePlayGames.Android
 					leaderboardID = leaderboardId,
 					value = orden[i].valor,
 					userID = orden[i].id,
-					date = orden[i].fecha,
 					rank = i + 1
 				};
 			}
@@ -201,7 +198,7 @@ namespace GooglePlayGames.Android
 		{
 			IAchievementDescription[] descripciones = new IAchievementDescription[autenticado ? idsLogros.Length : 0];
 			for (int i = 0; i < descripciones.Length; i++)
-				descripciones[i] = new PlayGamesAchievementDescription { id = idsLogros[i], title = "Pass " + murosLogros[i] + " walls" };
+				descripciones[i] = new PlayGamesAchievementDescription { title = "Pass " + murosLogros[i] + " walls" };
 			Debug.Log("Play Games: " + descripciones.Length + " achievement descriptions loaded");
 			if (callback != null)
 				EngineHost.Later(() => callback(descripciones));
@@ -238,20 +235,6 @@ namespace GooglePlayGames.Android
 		{
 			Entrada e = tablas[tabla].Find(x => x.id == idJugador);
 			return e == null ? idJugador : e.nombre;
-		}
-
-		/// <summary>Prints the achievements instead of showing them.</summary>
-		public void ShowAchievementsUI()
-		{
-			if (!autenticado)
-			{
-				Debug.Log("Play Games: no achievements UI: nobody signed in");
-				return;
-			}
-			string texto = "Play Games achievements:";
-			foreach (IAchievement logro in Logros())
-				texto += "\n\t" + logro.id + " " + logro.percentCompleted + "%" + (logro.completed ? " unlocked" : "");
-			Debug.Log(texto);
 		}
 
 		static void Responder(Action<bool> callback, bool hecho)

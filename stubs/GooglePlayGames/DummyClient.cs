@@ -78,10 +78,5 @@ namespace GooglePlayGames.BasicApi
 		{
 			Aviso("ShowLeaderboardUI");
 		}
-
-		public void ShowAchievementsUI()
-		{
-			Aviso("ShowAchievementsUI");
-		}
 	}
 }

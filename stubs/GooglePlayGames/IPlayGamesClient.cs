@@ -17,6 +17,5 @@ namespace GooglePlayGames.BasicApi
 		void LoadAchievements(Action<IAchievement[]> callback);
 		void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
 		void ShowLeaderboardUI(string leaderboardId);
-		void ShowAchievementsUI();
 	}
 }

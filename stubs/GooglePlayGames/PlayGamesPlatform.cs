@@ -57,8 +57,6 @@ namespace GooglePlayGames
 				Debug.Log("[Play Games] " + texto);
 		}
 
-		public IPlayGamesClient Cliente { get { return cliente; } }
-
 		public ILocalUser localUser { get { return usuario; } }
 
 		public void Authenticate(Action<bool> callback)
@@ -122,18 +120,6 @@ namespace GooglePlayGames
 		{
 			Log("ShowLeaderboardUI");
 			cliente.ShowLeaderboardUI(null);
-		}
-
-		public void ShowLeaderboardUI(string leaderboardId)
-		{
-			Log("ShowLeaderboardUI " + leaderboardId);
-			cliente.ShowLeaderboardUI(leaderboardId);
-		}
-
-		public void ShowAchievementsUI()
-		{
-			Log("ShowAchievementsUI");
-			cliente.ShowAchievementsUI();
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace GooglePlayGames
 		public string leaderboardID { get; set; }
 		public long value { get; set; }
 		public string userID { get; set; }
-		public DateTime date { get; set; }
 		public int rank { get; set; }
 
 		public override string ToString()
@@ -28,7 +27,6 @@ namespace GooglePlayGames
 
 	public class PlayGamesAchievementDescription : IAchievementDescription
 	{
-		public string id { get; set; }
 		public string title { get; set; }
 	}
 
@@ -51,7 +49,5 @@ namespace GooglePlayGames
 		public bool underage { get { return false; } }
 		public string userName { get { return plataforma.GetUserDisplayName(); } }
 		public string id { get { return plataforma.GetUserId(); } }
-		public bool isFriend { get { return false; } }
-		public UserState state { get { return authenticated ? UserState.Online : UserState.Offline; } }
 	}
 }

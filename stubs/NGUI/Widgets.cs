@@ -1,5 +1,5 @@
 // Stand-in for the NGUI plug-in: the widgets the game's scripts touch, as values (text, sprite name,
-// anchor offset, stretch size, input value, scroll position); nothing is drawn.
+// anchor offset, stretch size, input value); nothing is drawn.
 using UnityEngine;
 
 public class UILabel : MonoBehaviour
@@ -34,18 +34,13 @@ public class UIInput : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-	// Where ResetPosition puts the content: (0, 0) is the top left, (1, 1) the bottom right.
-	public Vector2 relativePositionOnReset = Vector2.zero;
-	// The content's current scroll position on the same scale.
-	public Vector2 dragAmount = Vector2.zero;
-
 	// No scroll bars are drawn, so there is nothing to bring up to date.
 	public void UpdateScrollbars(bool recalculateBounds)
 	{
 	}
 
+	// Nothing is laid out, so there is no content to move.
 	public void ResetPosition()
 	{
-		dragAmount = relativePositionOnReset;
 	}
 }

@@ -16,7 +16,7 @@ public interface IRevMobListener
 
 public class RevMob
 {
-	public enum Position { TopLeft, TopRight, BottomLeft, BottomRight, Top, Bottom }
+	public enum Position { TopLeft }
 
 	readonly Dictionary<string, string> appIds;
 	readonly string gameObjectName;

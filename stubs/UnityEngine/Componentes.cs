@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public Shader() { }
 		public Shader(string nombre) { name = nombre; }
-		public static Shader Find(string nombre) { return new Shader(nombre); }
 		public static void WarmupAllShaders() { }
 	}
 
@@ -83,12 +82,11 @@ namespace UnityEngine
 			}
 			set { compartido = value; propio = true; }
 		}
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale)); } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time = 1; }
+	public class TrailRenderer : Renderer { }
 
 	/// <summary>A box, for raycasts; no physics runs (contacts come from the host).</summary>
 	public class Collider : Component
@@ -124,7 +122,7 @@ namespace UnityEngine
 			Vector3 punto = transform.TransformPoint(o + d * t + center);
 			float dist = (punto - rayo.origin).magnitude;
 			if (dist > distancia) return false;
-			hit.point = punto; hit.distance = dist; hit.collider = this;
+			hit.point = punto; hit.distance = dist;
 			return true;
 		}
 	}
@@ -149,14 +147,11 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop;
 		[SerializeField] float sonandoHasta = -1;
 
 		public bool isPlaying { get { return Time.time < sonandoHasta; } }
 		public void Play() { Sonar(clip); }
-		public void Stop() { sonandoHasta = -1; }
 		public void PlayOneShot(AudioClip c) { Sonar(c); }
-		public void PlayOneShot(AudioClip c, float volumen) { Sonar(c); }
 		void Sonar(AudioClip c)
 		{
 			if (c == null) return;

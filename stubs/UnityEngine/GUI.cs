@@ -55,7 +55,6 @@ namespace UnityEngine
 
 		public static void Label(Rect r, string texto) { pase.Add("Label: " + texto); }
 		public static void Label(Rect r, string texto, GUIStyle estilo) { Label(r, texto); }
-		public static void Box(Rect r, string texto) { pase.Add("Box: " + texto); }
 		public static void DrawTexture(Rect r, Texture t) { pase.Add("Texture: " + (t != null ? t.name : "null")); }
 		public static bool Button(Rect r, string texto) { return Button(r, texto, null); }
 		public static bool Button(Rect r, string texto, GUIStyle estilo)
@@ -69,10 +68,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUIElement : Behaviour
-	{
-		public Color color = Color.white;
-	}
+	public class GUIElement : Behaviour { }
 
 	public class GUIText : GUIElement
 	{

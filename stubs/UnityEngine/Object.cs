@@ -9,7 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum HideFlags { HideAndDontSave = 13 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -105,7 +105,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool valor)
 		{
@@ -118,7 +117,6 @@ namespace UnityEngine
 			else EngineHost.Desactivado(this);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component GetComponent(Type tipo)
 		{
@@ -126,11 +124,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string tipo)
-		{
-			foreach (Component c in componentes) if (c.GetType().Name == tipo && !c.destruido) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return componentes.Where(c => c is T && !c.destruido).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -159,8 +152,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void SendMessage(string metodo) { SendMessage(metodo, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string metodo, object valor) { SendMessage(metodo, valor, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string metodo, SendMessageOptions opciones) { SendMessage(metodo, null, opciones); }
 		public void SendMessage(string metodo, object valor, SendMessageOptions opciones)
 		{
@@ -178,9 +169,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
 		public static GameObject Find(string nombre)
 		{
@@ -203,27 +191,13 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } internal set { go = value; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 
-		public Component GetComponent(Type tipo) { return go.GetComponent(tipo); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string metodo) { go.SendMessage(metodo); }
-		public void SendMessage(string metodo, object valor) { go.SendMessage(metodo, valor); }
-		public void SendMessage(string metodo, object valor, SendMessageOptions opciones) { go.SendMessage(metodo, valor, opciones); }
 
 		public Renderer renderer { get { return go.renderer; } }
-		public Collider collider { get { return go.collider; } }
-		public Rigidbody rigidbody { get { return go.rigidbody; } }
-		public Animation animation { get { return go.animation; } }
 		public AudioSource audio { get { return go.audio; } }
-		public Camera camera { get { return go.camera; } }
-		public GUIText guiText { get { return go.guiText; } }
-		public GUITexture guiTexture { get { return go.guiTexture; } }
 	}
 
 	public class Behaviour : Component
@@ -266,7 +240,6 @@ namespace UnityEngine
 		public static void print(object mensaje) { Debug.Log(mensaje); }
 
 		public Coroutine StartCoroutine(IEnumerator rutina) { return Corrutinas.Iniciar(this, rutina, null); }
-		public Coroutine StartCoroutine(string metodo) { return StartCoroutine(metodo, null); }
 		public Coroutine StartCoroutine(string metodo, object valor)
 		{
 			MethodInfo m = Mensajes.Buscar(GetType(), metodo, valor);
@@ -279,11 +252,6 @@ namespace UnityEngine
 			foreach (Coroutine c in corrutinas.ToArray()) if (c.nombre == metodo) c.terminada = true;
 			corrutinas.RemoveAll(c => c.terminada);
 		}
-		public void StopCoroutine(IEnumerator rutina)
-		{
-			foreach (Coroutine c in corrutinas.ToArray()) if (c.pila.Contains(rutina)) c.terminada = true;
-			corrutinas.RemoveAll(c => c.terminada);
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in corrutinas) c.terminada = true;
@@ -291,8 +259,6 @@ namespace UnityEngine
 		}
 
 		public void Invoke(string metodo, float tiempo) { EngineHost.Invocar(this, metodo, tiempo); }
-		public void CancelInvoke() { EngineHost.CancelarInvocaciones(this, null); }
-		public void CancelInvoke(string metodo) { EngineHost.CancelarInvocaciones(this, metodo); }
 	}
 
 	/// <summary>Finds the game's message methods by name, public or private, as Unity does.</summary>

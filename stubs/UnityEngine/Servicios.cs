@@ -8,10 +8,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum SystemLanguage { Chinese = 6, English = 10, Spanish = 34, Unknown = 42 }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Spanish = 34 }
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, Landscape = 3 }
+	public enum TouchPhase { Began, Moved, Ended }
 	public enum KeyCode { Escape = 27 }
 
 	public static class Time
@@ -32,9 +32,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -51,7 +48,7 @@ namespace UnityEngine
 			toques.Clear();
 			if (posicion.HasValue)
 			{
-				toques.Add(new Touch { position = posicion.Value, phase = TouchPhase.Stationary, tapCount = 1 });
+				toques.Add(new Touch { position = posicion.Value });
 				mousePosition = posicion.Value;
 			}
 		}
@@ -61,7 +58,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode k) { return soltadas.Contains(k); }
 		public static int touchCount { get { return toques.Count; } }
 		public static Touch GetTouch(int i) { return toques[i]; }
-		public static Touch[] touches { get { return toques.ToArray(); } }
 	}
 
 	public static class Application
@@ -71,7 +67,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static int loadedLevel = -1;
 		public static string loadedLevelName = string.Empty;
-		public static bool isPlaying { get { return true; } }
 
 		public static void LoadLevel(int indice) { EngineHost.CargarEscena(indice); }
 		public static void LoadLevel(string nombre) { int i = EngineHost.IndiceEscena(nombre); if (i >= 0) EngineHost.CargarEscena(i); }
@@ -84,7 +79,6 @@ namespace UnityEngine
 		}
 		public static AsyncOperation LoadLevelAsync(string nombre) { return LoadLevelAsync(EngineHost.IndiceEscena(nombre)); }
 		public static void Quit() { EngineHost.Salir(); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 	}
 
 	public class AsyncOperation : YieldInstruction
@@ -140,18 +134,12 @@ namespace UnityEngine
 		}
 		public static bool HasKey(string k) { return Valores().ContainsKey(k); }
 		public static void SetInt(string k, int v) { Valores()[k] = v.ToString(CultureInfo.InvariantCulture); }
-		public static void SetFloat(string k, float v) { Valores()[k] = v.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetString(string k, string v) { Valores()[k] = v ?? string.Empty; }
 		public static int GetInt(string k) { return GetInt(k, 0); }
 		public static int GetInt(string k, int defecto)
 		{
 			string s; int v;
 			return Valores().TryGetValue(k, out s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defecto;
-		}
-		public static float GetFloat(string k, float defecto)
-		{
-			string s; float v;
-			return Valores().TryGetValue(k, out s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defecto;
 		}
 		public static string GetString(string k) { return GetString(k, string.Empty); }
 		public static string GetString(string k, string defecto) { string s; return Valores().TryGetValue(k, out s) ? s : defecto; }

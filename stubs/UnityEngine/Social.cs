@@ -8,11 +8,7 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string userName { get; }
 		string id { get; }
-		bool isFriend { get; }
-		UserState state { get; }
 	}
-
-	public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
 
 	public interface ILocalUser : IUserProfile
 	{
@@ -23,10 +19,8 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IScore
 	{
-		string leaderboardID { get; }
 		long value { get; }
 		string userID { get; }
-		DateTime date { get; }
 		int rank { get; }
 	}
 
@@ -40,7 +34,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IAchievementDescription
 	{
-		string id { get; }
 		string title { get; }
 	}
 
@@ -53,7 +46,6 @@ namespace UnityEngine.SocialPlatforms
 		void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
 		void LoadAchievements(Action<IAchievement[]> callback);
 		void ShowLeaderboardUI();
-		void ShowAchievementsUI();
 	}
 
 	/// <summary>The platform Unity starts with: nobody ever signs in, and every call fails.</summary>
@@ -62,8 +54,6 @@ namespace UnityEngine.SocialPlatforms
 		public ILocalUser localUser { get { return this; } }
 		public string userName { get { return string.Empty; } }
 		public string id { get { return "0"; } }
-		public bool isFriend { get { return false; } }
-		public UserState state { get { return UserState.Offline; } }
 		public bool authenticated { get { return false; } }
 		public bool underage { get { return false; } }
 		public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
@@ -73,7 +63,6 @@ namespace UnityEngine.SocialPlatforms
 		public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { if (callback != null) callback(new IAchievementDescription[0]); }
 		public void LoadAchievements(Action<IAchievement[]> callback) { if (callback != null) callback(new IAchievement[0]); }
 		public void ShowLeaderboardUI() { Debug.Log("Social: no leaderboard UI without sign-in"); }
-		public void ShowAchievementsUI() { Debug.Log("Social: no achievements UI without sign-in"); }
 	}
 }
 
@@ -98,6 +87,5 @@ namespace UnityEngine
 		public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { Active.LoadAchievementDescriptions(callback); }
 		public static void LoadAchievements(Action<IAchievement[]> callback) { Active.LoadAchievements(callback); }
 		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
-		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
 	}
 }

@@ -33,9 +33,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return rotLocal.eulerAngles; } set { rotLocal = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		/// <summary>Setting the parent keeps the world pose, as Unity does.</summary>
 		public Transform parent
@@ -91,7 +88,6 @@ namespace UnityEngine
 			Vector3 r = rotLocal * Vector3.Scale(escalaLocal, p) + posLocal;
 			return padre == null ? r : padre.TransformPoint(r);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 local = padre == null ? p : padre.InverseTransformPoint(p);
@@ -112,6 +108,5 @@ namespace UnityEngine
 			Vector3 d = punto - position;
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, arriba);
 		}
-		public void LookAt(Transform t) { LookAt(t.position); }
 	}
 }

@@ -19,12 +19,9 @@ namespace UnityEngine
 		static readonly HttpClient cliente = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task tarea;
 		string texto = string.Empty, fallo;
-		public string url;
 
-		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			string destino = Destino(url);
 			tarea = Task.Run(async () =>
 			{
@@ -51,7 +48,6 @@ namespace UnityEngine
 		internal void Esperar() { try { tarea.Wait(TimeSpan.FromSeconds(15)); } catch { } }
 
 		public bool isDone { get { return tarea.IsCompleted; } }
-		public float progress { get { return isDone ? 1 : 0; } }
 		public string error { get { return isDone ? fallo : null; } }
 		public string text { get { return isDone ? texto : string.Empty; } }
 		public void Dispose() { }
