@@ -21,8 +21,8 @@ public static class EasyTouch
 	public static event DragHandler On_Drag;
 	public static event DragEndHandler On_DragEnd;
 
-	public enum GestureType { Tap, Drag, Swipe, None, LongTap, Pinch, Twist, Cancel, Acquisition }
-	public enum SwipeType { None, Left, Right, Up, Down, Other }
+	public enum GestureType { Tap, Drag, Swipe }
+	public enum SwipeType { None, Left, Right, Up, Down }
 
 	// How far, in pixels, a finger must move from where it went down for the touch to become a drag.
 	public static float stationaryTolerance = 5f;
@@ -100,12 +100,7 @@ public static class EasyTouch
 	static void Raise(Action<Gesture> raise)
 	{
 		Gesture gesture = new Gesture();
-		gesture.fingerIndex = finger.fingerIndex;
-		gesture.touchCount = finger.touchCount;
-		gesture.startPosition = finger.startPosition;
 		gesture.position = finger.position;
-		gesture.deltaPosition = finger.deltaPosition;
-		gesture.deltaTime = finger.deltaTime;
 		gesture.swipeVector = finger.position - finger.startPosition;
 		gesture.swipe = GetSwipe(gesture.swipeVector);
 		gesture.pickObject = finger.pickedObject;
@@ -146,12 +141,7 @@ public static class EasyTouch
 
 public class Gesture
 {
-	public int fingerIndex;
-	public int touchCount;
-	public Vector2 startPosition;
 	public Vector2 position;
-	public Vector2 deltaPosition;
-	public float deltaTime;
 	public EasyTouch.SwipeType swipe;
 	public Vector2 swipeVector;
 	// The object picked where the finger went down, the same for every event of the touch.

@@ -14,13 +14,11 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int nameHash;
-		public float normalizedTime;
 		public bool IsName(string nombre) { return Animator.StringToHash(nombre) == nameHash; }
 	}
 
 	public struct AnimatorTransitionInfo
 	{
-		public int nameHash;
 		public float normalizedTime;
 	}
 
@@ -55,7 +53,7 @@ namespace UnityEngine
 		readonly Vector3?[] reposo = new Vector3?[4];
 		int estado, destino;
 		bool iniciado, enTransicion;
-		float tiempoTransicion, duracionTransicion, tiempoEstado;
+		float tiempoTransicion, duracionTransicion;
 		public Vector3 posicionMirada;
 		public float pesoMirada;
 
@@ -71,21 +69,19 @@ namespace UnityEngine
 		}
 
 		public void SetInteger(int hash, int valor) { enteros[hash] = valor; }
-		public void SetInteger(string nombre, int valor) { SetInteger(StringToHash(nombre), valor); }
 		public int GetInteger(int hash) { int v; return enteros.TryGetValue(hash, out v) ? v : 0; }
 		public void SetFloat(int hash, float valor) { flotantes[hash] = valor; }
-		public void SetFloat(string nombre, float valor) { SetFloat(StringToHash(nombre), valor); }
 		public float GetFloat(int hash) { float v; return flotantes.TryGetValue(hash, out v) ? v : 0; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int capa)
 		{
 			Iniciar();
-			return new AnimatorStateInfo { nameHash = estado, normalizedTime = tiempoEstado };
+			return new AnimatorStateInfo { nameHash = estado };
 		}
 		public bool IsInTransition(int capa) { return enTransicion; }
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int capa)
 		{
-			return enTransicion ? new AnimatorTransitionInfo { nameHash = destino, normalizedTime = tiempoTransicion / duracionTransicion } : new AnimatorTransitionInfo();
+			return enTransicion ? new AnimatorTransitionInfo { normalizedTime = tiempoTransicion / duracionTransicion } : new AnimatorTransitionInfo();
 		}
 
 		public void SetLookAtPosition(Vector3 p) { posicionMirada = p; }
@@ -105,11 +101,10 @@ namespace UnityEngine
 		{
 			Iniciar();
 			if (!iniciado) return;
-			tiempoEstado += Time.deltaTime;
 			if (enTransicion)
 			{
 				tiempoTransicion += Time.deltaTime;
-				if (tiempoTransicion >= duracionTransicion) { enTransicion = false; estado = destino; tiempoEstado = 0; }
+				if (tiempoTransicion >= duracionTransicion) { enTransicion = false; estado = destino; }
 			}
 			else
 			{
@@ -168,14 +163,12 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1;
 		public bool enabled;
-		public float length { get { return clip.length; } }
 	}
 
 	public class Animation : Behaviour, IEnumerable
 	{
 		[SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
 		[SerializeField] List<string> nombres = new List<string>();
-		public AnimationClip clip;
 		List<AnimationState> estados;
 		AnimationState actual;
 
@@ -196,7 +189,6 @@ namespace UnityEngine
 		}
 		public AnimationState this[string nombre] { get { return Estados().FirstOrDefault(s => s.name == nombre); } }
 		public IEnumerator GetEnumerator() { return Estados().GetEnumerator(); }
-		public bool isPlaying { get { return actual != null; } }
 
 		public bool Play(string nombre)
 		{
@@ -207,8 +199,6 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string nombre) { Play(nombre); }
-		public void CrossFade(string nombre, float tiempo) { Play(nombre); }
-		public void Stop() { if (actual != null) actual.enabled = false; actual = null; }
 
 		internal void Actualizar()
 		{

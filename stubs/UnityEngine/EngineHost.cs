@@ -297,7 +297,6 @@ namespace UnityEngine
 		}
 
 		internal static void Invocar(MonoBehaviour mb, string metodo, float t) { invocaciones.Add(new Invocacion { mb = mb, metodo = metodo, tiempo = Time.time + t }); }
-		internal static void CancelarInvocaciones(MonoBehaviour mb, string metodo) { invocaciones.RemoveAll(i => i.mb == mb && (metodo == null || i.metodo == metodo)); }
 
 		static void CorrerInvocaciones()
 		{
