@@ -299,10 +299,7 @@ public class ControlEscenario : MonoBehaviour {
         GameObject nuevaKabe = null;
 
         for(int i = 0; i < 3; i++) {
-            // The upper bound is Length - 1 and int Range excludes it, so the last entry in
-            // listaModelosExternos is never picked here. With only one model, index 0 is always
-            // chosen.
-            int aleatorioKabe = UnityEngine.Random.Range(0, listaModelosExternos.Length - 1);
+            int aleatorioKabe = UnityEngine.Random.Range(0, listaModelosExternos.Length);
 
             if( i == 0) {
                 nuevaKabe = (GameObject)Instantiate(listaModelosExternos[aleatorioKabe],
@@ -359,7 +356,7 @@ public class ControlEscenario : MonoBehaviour {
         // posCalleDer. Each building advances by the z size of the one before it and gets a random
         // jitter of -5 to 4 units.
         for(int i = 0; i < cantidadIzq; i++) {
-            int aleatorioKabe = UnityEngine.Random.Range(0, listaModelosExternos.Length - 1);
+            int aleatorioKabe = UnityEngine.Random.Range(0, listaModelosExternos.Length);
 
             GameObject nuevaKabe = (GameObject)Instantiate(listaModelosExternos[aleatorioKabe],
                                                           posCalleDer,
@@ -377,7 +374,7 @@ public class ControlEscenario : MonoBehaviour {
 
         distOffset = 0;
         for( int i = 0; i < cantidadDer; i++ ){
-            int aleatorioKabe = UnityEngine.Random.Range(0, listaModelosExternos.Length - 1);
+            int aleatorioKabe = UnityEngine.Random.Range(0, listaModelosExternos.Length);
 
             GameObject nuevaKabe = (GameObject)Instantiate(listaModelosExternos[aleatorioKabe],
                                                           posCalleIzq,
@@ -404,8 +401,7 @@ public class ControlEscenario : MonoBehaviour {
     public float probabilidadMoneda = 0.40f;
     /// <summary>
     /// padreItem indexes proximasSeccionesBorrar, so items are destroyed together with that
-    /// section. The coin count is 1 to 5, but Random.Range is re-evaluated on every loop check, so
-    /// the actual number of coins varies.
+    /// section. The coin count is 1 to 5, drawn once.
     /// </summary>
     public void CrearMonedasEnJuego(GameObject muroActivo, int padreItem = 0) {
         GameObject nuevoPickUp;
@@ -417,7 +413,8 @@ public class ControlEscenario : MonoBehaviour {
 
         if( UnityEngine.Random.value < probabilidadMoneda ) {				
 
-            for( int i = 0; i < UnityEngine.Random.Range( 1, 6 ); i++ ) {
+            int cantidadMonedas = UnityEngine.Random.Range( 1, 6 );
+            for( int i = 0; i < cantidadMonedas; i++ ) {
 
                 nuevoPickUp = (GameObject)Instantiate( juego.adminItems.dictItems[Item.TipoItem.moneda].prefabItem,
                                                        muroActivo.transform.position,

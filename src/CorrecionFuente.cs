@@ -78,6 +78,14 @@ public class CorrecionFuente : MonoBehaviour {
 			
 			guiJuego.label.fontSize = tamFuente;
 			guiJuego.button.fontSize = tamFuente;
+
+			foreach (GUIStyle customStyle in guiJuego.customStyles) {
+				customStyle.fontSize = tamFuente;
+			}
+			foreach( GUIText text in FindObjectsOfType<GUIText>() ) {
+				text.fontSize = tamFuente;
+			}
+			guiJuego.GetStyle("LabelNumeroMuros").fontSize = tamFuente*2;
         }
 	}
 }

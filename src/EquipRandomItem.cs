@@ -30,7 +30,7 @@ public class EquipRandomItem : MonoBehaviour
 		// The upper bound is excluded, so the index is always from 0 to Count - 1.
 		int num1 = UnityEngine.Random.Range(0, items.Count);
 		InvBaseItem item = items[num1];
-		InvGameItem invGameItem = new InvGameItem(num1, item)
+		InvGameItem invGameItem = new InvGameItem((InvDatabase.list[0].databaseID << 16) + item.id16, item)
 		{
 			quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, num),
 			itemLevel = NGUITools.RandomRange(item.minItemLevel, item.maxItemLevel)

@@ -8,7 +8,7 @@ public class IKStencil : MonoBehaviour
 	
 	public bool DentroDelRectangulo(Vector2 posicion)
 	{
-		_screenStencilMask = new Rect(Screen.width/10, 0, Screen.width-Screen.width/10, Screen.height); 
+		_screenStencilMask = new Rect(stencilMask.x*Screen.width, stencilMask.y*Screen.height, stencilMask.width*Screen.width, stencilMask.height*Screen.height); 
 		return _screenStencilMask.Contains(posicion);
 	}
 	

@@ -79,6 +79,8 @@ public class Juego : MonoBehaviour
 	[HideInInspector]
 	public static bool ubicandoCompuerta;
 	private float segundosSesion;
+	// What a random level has sped up in this run; the level's own speed is left as set.
+	private float aumentoVelocidad;
 
 	private float framesPerSecond = 2.0f;
 	Color colorTexturaReinicio;
@@ -267,6 +269,7 @@ public class Juego : MonoBehaviour
 
 
 		cantidadMuros = 0;
+		aumentoVelocidad = 0;
 
 		adminItems.CargarCantidadItems ();
 		// A new run always starts with at least vidasIniciales lives; a higher saved count is
@@ -325,13 +328,13 @@ public class Juego : MonoBehaviour
 
 	void EstadoJugando ()
 	{
-		MoverCabeza ();
 		plataforma.DesplazarPlataformaAdelante();
 
 	}
 
 
-	void MoverCabeza()
+	// Called from the player's OnAnimatorIK, the only place where the animator takes a look target.
+	public void MoverCabeza()
 	{
 
 		Vector2 touchPosition=new Vector2();
@@ -543,11 +546,11 @@ public class Juego : MonoBehaviour
 
 			// Random levels speed up by 0.1 per wall until the speed reaches 7, so a level
 			// starting at 5 hits the limit after 20 walls.
-			if (niveles [numNivelActual].velocidad< 7)
+			if (niveles [numNivelActual].velocidad + aumentoVelocidad< 7)
 			{
-				niveles [numNivelActual].velocidad += 0.1f;
+				aumentoVelocidad += 0.1f;
 			}
-			EvolucionarJuego (niveles [numNivelActual].itemsDesbloqueado, niveles [numNivelActual].velocidad);
+			EvolucionarJuego (niveles [numNivelActual].itemsDesbloqueado, niveles [numNivelActual].velocidad + aumentoVelocidad);
 		}else if (niveles [numNivelActual].muroActivo == niveles [numNivelActual].numeroMuros)
 		{
 
@@ -835,11 +838,11 @@ public class Juego : MonoBehaviour
 				{
 					valorMuroPunto=nuevoValorMuroPunto;
 				}
-				if(float.TryParse(datos[1],out nuevoProbabilidadMonedas))
+				if(float.TryParse(datos[1],System.Globalization.NumberStyles.Float,System.Globalization.CultureInfo.InvariantCulture,out nuevoProbabilidadMonedas))
 				{
 					controlEscenario.probabilidadMoneda=nuevoProbabilidadMonedas;
 				}
-				if(float.TryParse(datos[2],out nuevoProbabilidadPowerUps))
+				if(float.TryParse(datos[2],System.Globalization.NumberStyles.Float,System.Globalization.CultureInfo.InvariantCulture,out nuevoProbabilidadPowerUps))
 				{
 					controlEscenario.probabilidadPowerUp=nuevoProbabilidadPowerUps;
 				}

@@ -143,6 +143,9 @@ public class Jugador : MonoBehaviour {
 	/// a settled state holds its own IK pose.
 	/// </summary>
 	public void OnAnimatorIK(int layerIndex){
+		if(juego.EstaEstadoJugando()){
+			juego.MoverCabeza();
+		}
 		if(_dictTrancisiones.TryGetValue(estadoJugador, out _trancisionActual)){
 			ActualizarTransicionIk(_trancisionActual);
 			ActualizarPosConIk(_ikTrancision,true);
@@ -320,64 +323,62 @@ public class Jugador : MonoBehaviour {
 	}
 	
 	public bool Subir(){		
-		// The turned-trunk collider is switched here even if HacerTransicion later refuses the
-		// move.
-		troncoJugador.colliderTroncoGirado.SetActive(false);
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.abajo"] },
 		        	           animatorJugador.hashesEstados["Base.subir"],
 		          () =>{
+				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.Subiendo);
 			         } 
 					 );
 	}
 	
 	public bool Bajar(){ 
-		troncoJugador.colliderTroncoGirado.SetActive(false);
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.frente"],
 										animatorJugador.hashesEstados["Base.dobladoDerecha"],
 										animatorJugador.hashesEstados["Base.dobladoIzquierda"]},
 		        	          animatorJugador.hashesEstados["Base.abajo"],
 		          () =>{
+				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.Bajando);
 			         } 
 					 );
 	}
 	
 	public bool EnderezarEspaldaDerecha(){
-		troncoJugador.colliderTroncoGirado.SetActive(false);
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.dobladoDerecha"] },
 		        	           animatorJugador.hashesEstados["Base.frente"],
 		          () =>{
+				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.EnderezandoDerecha);
 				            } 
 					 );
 	}
 	
 	public bool EnderezarEspaldaIzquierda(){		
-		troncoJugador.colliderTroncoGirado.SetActive(false);
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.dobladoIzquierda"] },
 		        	           animatorJugador.hashesEstados["Base.frente"],
 		          () =>{
+				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.EnderezandoIzquierda);
 			         } 
 					 );
 	} 
 	
 	public bool DoblarDerecha(){ 
-		troncoJugador.colliderTroncoGirado.SetActive(true);
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.frente"]},
 		        	           animatorJugador.hashesEstados["Base.dobladoDerecha"],
 		          () =>{
+				              troncoJugador.colliderTroncoGirado.SetActive(true);
 				              CambiarAEstadoTrancision(EstadoJugador.DoblandoDerecha);
 			         } 
 					 );
 	}
 	
 	public bool DoblarIzquierda(){		
-		troncoJugador.colliderTroncoGirado.SetActive(true);
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.frente"]},
 		        	           animatorJugador.hashesEstados["Base.dobladoIzquierda"],
 		          () =>{
+				              troncoJugador.colliderTroncoGirado.SetActive(true);
 				              CambiarAEstadoTrancision(EstadoJugador.DoblandoIzquierda);
 			         } 
 					 );

@@ -19,6 +19,7 @@ public class PanelLogin : MonoBehaviour {
 	public string actualUsuarioGenmendia = string.Empty;
 	
 	void Start () {
+		menuOpciones = GetComponent<MenuOpciones>();
 
 		if(Application.platform == RuntimePlatform.Android &&  menuOpciones.usarGooglePlay)
 			// Authenticate and register a ProcessAuthentication callback
@@ -42,7 +43,6 @@ public class PanelLogin : MonoBehaviour {
 				}
 				
 			});
-		menuOpciones = GetComponent<MenuOpciones>();
 
 		if (!menuOpciones.usarGooglePlay) {
 			// Every array indexed by MenuOpciones.tipoPanel picks the widgets for the current

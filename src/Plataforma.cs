@@ -158,7 +158,7 @@ public class Plataforma : MonoBehaviour
 
     public void Bajar()
     {              
-        var posicion = transform.position + new Vector3(0, distanciaAnimBajar, 0); ;
+        var posicion = transform.position - new Vector3(0, distanciaAnimBajar, 0); ;
         MoverITween(posicion, iTween.EaseType.linear, false, "TerminoSubirBajarPlataforma", 0, _velocidadPlataforma);
     }
 

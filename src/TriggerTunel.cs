@@ -56,7 +56,7 @@ public class TriggerTunel : MonoBehaviour
 			juego.LlegoInicioSeccion(puntoFinal);
 			triggerActivoEntrada	=true;
 		}
-		else if(!triggerActivoSalida)
+		else if(!triggerActivoSalida && tipoTriggerTunel == TipoTriggerTunel.finalSeccion)
 		{
 			triggerActivoSalida = true;
 			juego.LlegoFinSeccion(finSeccion, transform);

@@ -32,17 +32,17 @@ public class Tutorial : MonoBehaviour {
 		renderer.enabled=false;
 		mostrarTutorial =false;
 		
+		// Seeds the chain state from this step so InstanciarSgteTutorial advances from the
+		// current type and exercise number, also when the move is already done here.
+		tipoTutorialNuevo =tipoTutorial;
+		nuevoNumeroEjercicio = numeroEjercicio;
+		
 		// mostrarTutorial is still false here, so a move already done at spawn completes without
 		// the success sound and no guide is ever shown.
 		if(!VerificarEjercicio())
 		{
 			GetComponent<MeshRenderer>().enabled=true;
 			GetComponent<TrailRenderer>().enabled=true;
-			
-			// Seeds the chain state from this step so InstanciarSgteTutorial advances from the
-			// current type and exercise number.
-			tipoTutorialNuevo =tipoTutorial;
-			nuevoNumeroEjercicio = numeroEjercicio;
 			
 			PosicionarPuntosTrail();
 			

@@ -43,7 +43,7 @@ public class Ventilador : MonoBehaviour {
 		if(gameObject.tag =="Muro" && col.gameObject.tag=="Misil"  && activo ){
 			
 			_juego.PasoMuro(true,40);
-			audio.PlayOneShot(_juego.sonidoExplosion);
+			_juego.audio.PlayOneShot(_juego.sonidoExplosion);
 			activo =false;
 			Destroy(col.gameObject);
 			Destroy(rootVentilador);

@@ -80,6 +80,12 @@ public class CarreraTests
 			Assert.Equal(8, juego.numNivelActual);
 			Assert.InRange(juego.plataforma._velocidadPlataforma, 7f, 7.1f);
 			Assert.Equal(49, juego.NumMurosPasados());
+
+			// A new run starts the random level again from its own speed.
+			s.Correr("click MenuJuego ClicPausa", "click MenuJuego ClicRetry", "wait 0.2", "contact Plataforma TriggerInicioSeccion nearest");
+			for (int i = 0; i < 25; i++) s.Correr("contact Muro Respawn");
+			Assert.Equal(8, juego.numNivelActual);
+			Assert.InRange(juego.plataforma._velocidadPlataforma, 5.05f, 5.15f);
 		}
 	}
 

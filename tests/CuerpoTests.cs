@@ -66,6 +66,14 @@ public class CuerpoTests
 			Assert.Equal(global::Jugador.EstadoJugador.Frente, j.estadoJugador);
 			Assert.True(j.ikFrontal.enabled);
 
+			// A refused bend or straightening leaves the turned trunk's collider as the pose has it.
+			GameObject girado = j.troncoJugador.colliderTroncoGirado;
+			s.Correr("swipe down ColliderTronco", "wait 0.5", "click Robot DoblarDerecha");
+			Assert.False(girado.activeSelf);
+			s.Correr("swipe up ColliderTronco", "wait 1", "swipe right ColliderTronco", "wait 0.5", "click Robot EnderezarEspaldaIzquierda");
+			Assert.True(girado.activeSelf);
+			s.Correr("swipe left ColliderTronco", "wait 0.5");
+
 			s.Correr("swipe up ColliderTronco", "wait 0.6");
 			string salida = s.Correr("click Robot Disparar", "wait 0.4");
 			Assert.Contains("No existe Transicion de estado", salida);

@@ -50,7 +50,7 @@ public class PistaTests
 		using var s = new Sesion();
 		s.Jugar();
 		bool pasillo = false, ciudad = false;
-		for (int vuelta = 1; vuelta <= 6; vuelta++)
+		for (int vuelta = 1; vuelta <= 11; vuelta++)
 		{
 			s.Correr("contact Plataforma TriggerInicioSeccion nearest");
 			GameObject recta = Piezas()[2], curva = Piezas()[3];
@@ -87,6 +87,10 @@ public class PistaTests
 		Vector3 fin = salida.position;
 		float rumbo = Angulo(salida.eulerAngles.y);
 		Plataforma plataforma = Sesion.Componente<Plataforma>("Plataforma");
+
+		// A second touch of the start trigger turns nothing.
+		s.Correr("contact Plataforma TriggerInicioSeccion nearest");
+		Assert.False(plataforma._girando);
 
 		// A second touch of the same end trigger starts no second turn.
 		s.Correr("contact Plataforma TriggerFinSeccion nearest", "wait 0.5", "contact Plataforma TriggerFinSeccion nearest", "wait 1.2");
@@ -220,7 +224,7 @@ public class PistaTests
 	}
 
 	[Fact]
-	public void Pendiente_SubirLlevaLaPlataforma5ArribaASuVelocidad()
+	public void Pendiente_SubirYBajarLlevanLaPlataforma5ArribaYAbajoASuVelocidad()
 	{
 		using var s = new Sesion();
 		s.Jugar();
@@ -232,5 +236,8 @@ public class PistaTests
 		Assert.Equal(5, plataforma.transform.position.y, 3);
 		Assert.Null(plataforma.GetComponent<iTween>());
 		Assert.DoesNotContain("Exception", salida);
+
+		s.Correr("click Plataforma Bajar", "wait 1.1");
+		Assert.Equal(0, plataforma.transform.position.y, 3);
 	}
 }

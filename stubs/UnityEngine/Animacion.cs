@@ -52,7 +52,7 @@ namespace UnityEngine
 		readonly float[] pesoIk = new float[4];
 		readonly Vector3?[] reposo = new Vector3?[4];
 		int estado, destino;
-		bool iniciado, enTransicion;
+		bool iniciado, enTransicion, pasoIk;
 		float tiempoTransicion, duracionTransicion;
 		public Vector3 posicionMirada;
 		public float pesoMirada;
@@ -84,8 +84,9 @@ namespace UnityEngine
 			return enTransicion ? new AnimatorTransitionInfo { normalizedTime = tiempoTransicion / duracionTransicion } : new AnimatorTransitionInfo();
 		}
 
-		public void SetLookAtPosition(Vector3 p) { posicionMirada = p; }
-		public void SetLookAtWeight(float w) { pesoMirada = w; }
+		// As in Unity, the look target is taken only during OnAnimatorIK.
+		public void SetLookAtPosition(Vector3 p) { if (pasoIk) posicionMirada = p; }
+		public void SetLookAtWeight(float w) { if (pasoIk) pesoMirada = w; }
 		public void SetIKPositionWeight(AvatarIKGoal meta, float w) { pesoIk[(int)meta] = Mathf.Clamp01(w); }
 		public void SetIKPosition(AvatarIKGoal meta, Vector3 p) { posicionIk[(int)meta] = p; }
 
@@ -118,8 +119,10 @@ namespace UnityEngine
 						break;
 					}
 			}
+			pasoIk = true;
 			foreach (Component c in gameObject.componentes.ToArray())
 				if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destruido) Mensajes.Enviar(c, "OnAnimatorIK", 0, true);
+			pasoIk = false;
 			for (int i = 0; i < 4; i++)
 			{
 				Transform hueso = huesosIk[i];
