@@ -63,8 +63,8 @@ public class CorrecionFuente : MonoBehaviour {
 	
 	/// <summary>
 	/// On mobile only the portrait flag is refreshed, and font sizes stay as Awake set them. On
-	/// other platforms the orientation is derived from the window shape and the sizes are reapplied
-	/// every frame.
+	/// other platforms the orientation is derived from the window shape, the label and button sizes
+	/// are reapplied every frame and the other sizes when the orientation flips.
 	/// </summary>
 	void Update () {
 
@@ -72,6 +72,7 @@ public class CorrecionFuente : MonoBehaviour {
         {
             portrait = (Screen.orientation == ScreenOrientation.Portrait) ? true : false;
         }else{
+			bool cambioOrientacion = portrait != (Screen.height > Screen.width);
 			portrait = (Screen.height > Screen.width)?true:false;
 			
 			tamFuente = (portrait)? tamFuentePortait : tamFuenteLandScape;
@@ -79,13 +80,16 @@ public class CorrecionFuente : MonoBehaviour {
 			guiJuego.label.fontSize = tamFuente;
 			guiJuego.button.fontSize = tamFuente;
 
-			foreach (GUIStyle customStyle in guiJuego.customStyles) {
-				customStyle.fontSize = tamFuente;
+			// The other sizes, and the search for GUI texts, only when the window's orientation flips.
+			if (cambioOrientacion) {
+				foreach (GUIStyle customStyle in guiJuego.customStyles) {
+					customStyle.fontSize = tamFuente;
+				}
+				foreach( GUIText text in FindObjectsOfType<GUIText>() ) {
+					text.fontSize = tamFuente;
+				}
+				guiJuego.GetStyle("LabelNumeroMuros").fontSize = tamFuente*2;
 			}
-			foreach( GUIText text in FindObjectsOfType<GUIText>() ) {
-				text.fontSize = tamFuente;
-			}
-			guiJuego.GetStyle("LabelNumeroMuros").fontSize = tamFuente*2;
         }
 	}
 }
