@@ -71,6 +71,8 @@ public class PistaTests
 			}
 			Assert.Equal(vuelta % 3 == 0 ? 1 : 0, Hijos(recta, "Tunel(Clone)"));
 			s.Correr("contact Plataforma TriggerFinSeccion nearest", "wait 2");
+			// Each turn ends on the new straight's middle line, however many came before.
+			Assert.InRange(recta.transform.InverseTransformPoint(Sesion.Componente<Plataforma>("Plataforma").transform.position).x, -0.1f, 0.1f);
 		}
 		Assert.True(pasillo && ciudad);
 	}

@@ -162,7 +162,7 @@ namespace UnityEngine
 			return Normalizar(q);
 		}
 
-		static Quaternion Normalizar(Quaternion q)
+		internal static Quaternion Normalizar(Quaternion q)
 		{
 			float m = (float)Math.Sqrt(Dot(q, q));
 			return m < 1e-10f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Transform, a real hierarchy with Unity's rules (setting parent
-// keeps the world pose, Translate and Rotate in local space).
+// keeps the world pose, Translate and Rotate in local space, rotations kept at unit length).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -14,7 +14,7 @@ namespace UnityEngine
 		Vector3 escalaLocal = Vector3.one;
 
 		public Vector3 localPosition { get { return posLocal; } set { posLocal = value; } }
-		public Quaternion localRotation { get { return rotLocal; } set { rotLocal = value; } }
+		public Quaternion localRotation { get { return rotLocal; } set { rotLocal = Quaternion.Normalizar(value); } }
 		public Vector3 localScale { get { return escalaLocal; } set { escalaLocal = value; } }
 
 		public Vector3 position
@@ -25,7 +25,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return padre == null ? rotLocal : padre.rotation * rotLocal; }
-			set { rotLocal = padre == null ? value : Quaternion.Inverse(padre.rotation) * value; }
+			set { rotLocal = Quaternion.Normalizar(padre == null ? value : Quaternion.Inverse(padre.rotation) * value); }
 		}
 		public Vector3 lossyScale
 		{
@@ -99,7 +99,7 @@ namespace UnityEngine
 		public void Translate(Vector3 d) { position = position + TransformDirection(d); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public void Rotate(Vector3 euler) { rotLocal = rotLocal * Quaternion.Euler(euler); }
+		public void Rotate(Vector3 euler) { rotLocal = Quaternion.Normalizar(rotLocal * Quaternion.Euler(euler)); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		public void LookAt(Vector3 punto) { LookAt(punto, Vector3.up); }
