@@ -125,8 +125,6 @@ public class Juego : MonoBehaviour
 	public GameObject modeloEfectoAparecer;
 	public bool saltando;
 
-	public Juego(){}
-
 	static void Print(object texto)
 	{
 	}
