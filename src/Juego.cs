@@ -102,10 +102,10 @@ public class Juego : MonoBehaviour
 	public PanelPuntajes _panelPuntajes;
 	public VentanaAlerta ventanaEmergente;
 
-	private int numIntentosParaPublicidad, maxIntentosStePublicidad=1;
+	private int numIntentosParaPublicidad, maxIntentosParaPublicidad=1;
 
 	public PanelLogros _panelLogros;
-	private const string ACH_25__WALLS_ = "ACHIEVEMENT_25_WALLS_ID";
+	private const string ACH_25_WALLS   = "ACHIEVEMENT_25_WALLS_ID";
 	private const string ACH_50_WALLS   = "ACHIEVEMENT_50_WALLS_ID";
 	private const string ACH_75_WALLS   = "ACHIEVEMENT_75_WALLS_ID";
 	private const string ACH_100_WALLS  = "ACHIEVEMENT_100_WALLS_ID";
@@ -147,7 +147,7 @@ public class Juego : MonoBehaviour
 
 		// Wall counts needed for each achievement, looked up by achievement id when walls are
 		// passed.
-		dictLogros.Add(ACH_25__WALLS_,25);
+		dictLogros.Add(ACH_25_WALLS,25);
 		dictLogros.Add(ACH_50_WALLS,50);
 		dictLogros.Add(ACH_75_WALLS,75);
 		dictLogros.Add(ACH_100_WALLS,100);
@@ -201,9 +201,9 @@ public class Juego : MonoBehaviour
 		if(Input.GetKeyUp(KeyCode.Escape))
 		{
 			string salir=menuOpciones.GetComponent<MenuOpciones>().diccionario.Traductor(msjSalir),
-			texto= menuOpciones.GetComponent<MenuOpciones>().diccionario.Traductor(msjCerrarJuego),
+			mensaje= menuOpciones.GetComponent<MenuOpciones>().diccionario.Traductor(msjCerrarJuego),
 			labelCancel= menuOpciones.GetComponent<MenuOpciones>().diccionario.Traductor(labelCancelar);
-			ventanaEmergente.Init(salir,texto,true,gameObject, "VentanaEmergente",labelCancel);
+			ventanaEmergente.Init(salir,mensaje,true,gameObject, "VentanaEmergente",labelCancel);
 
 			if(_update==EstadoJugando)
 			{
@@ -492,9 +492,9 @@ public class Juego : MonoBehaviour
 					}
 				} else
 				{
-					int indice_obstaculo=UnityEngine.Random.Range(0,prefabObstaculos.Length);
+					int indiceObstaculo=UnityEngine.Random.Range(0,prefabObstaculos.Length);
 
-					GameObject obstaculo = (GameObject)Instantiate (prefabObstaculos[indice_obstaculo], plataforma.transform.position +new Vector3(0,1,0), plataforma.transform.rotation);
+					GameObject obstaculo = (GameObject)Instantiate (prefabObstaculos[indiceObstaculo], plataforma.transform.position +new Vector3(0,1,0), plataforma.transform.rotation);
 					obstaculo.transform.Translate (Vector3.forward * _desplazamientoMuro);
 				}
 			}
@@ -711,9 +711,9 @@ public class Juego : MonoBehaviour
 	void LanzarPublicidad()
 	{
 
-		// With maxIntentosStePublicidad at 1, a fullscreen ad is requested on every loss.
+		// With maxIntentosParaPublicidad at 1, a fullscreen ad is requested on every loss.
 		numIntentosParaPublicidad++;
-		if(numIntentosParaPublicidad>=maxIntentosStePublicidad)
+		if(numIntentosParaPublicidad>=maxIntentosParaPublicidad)
 		{
 
 			publicidad.CrearFullscreen();
@@ -856,11 +856,11 @@ public class Juego : MonoBehaviour
 	{
 
 		// Points earned are walls passed times valorMuroPunto, so 12 walls at 10 points add 120.
-		int puntajeAnt=adminItems.AumentarPuntaje (cantidadMuros * valorMuroPunto);
+		int puntajeTotal=adminItems.AumentarPuntaje (cantidadMuros * valorMuroPunto);
 		if (Social.localUser.authenticated)
 		{
 			
-			Social.ReportScore(puntajeAnt,PanelPuntajes.leadearboardPuntos,(bool success)=>{
+			Social.ReportScore(puntajeTotal,PanelPuntajes.leadearboardPuntos,(bool success)=>{
 				print("se guardo el puntaje  en google "+success);
 
 			});
@@ -874,7 +874,7 @@ public class Juego : MonoBehaviour
 		if(userRaldedor!=string.Empty&&userRaldedor!="UsuarioRaldedorNokabe")
 		{
 			Debug.Log ("Guardando puntaje en raldedor");
-			StartCoroutine(_panelPuntajes.GuardarPuntaje(PlayerPrefs.GetString("UsuarioRaldedorNokabe"),puntajeAnt));
+			StartCoroutine(_panelPuntajes.GuardarPuntaje(PlayerPrefs.GetString("UsuarioRaldedorNokabe"),puntajeTotal));
 		}else
 		{
 		}
@@ -1039,17 +1039,17 @@ public class Juego : MonoBehaviour
 
 	public void PonerTransparenteMuro(GameObject muro)
 	{
-		Renderer tex =muro.transform.root.GetComponent<Renderer> ();
-		if (tex) 
+		Renderer rendererMuro =muro.transform.root.GetComponent<Renderer> ();
+		if (rendererMuro) 
 		{
-			tex.material.shader=shaderTransparenciaMuro;
-			tex.material.mainTexture= texturaInvisibilidadMuro;
-			StartCoroutine(FadeTransparenciaMuro(tex,tiempoFade));
+			rendererMuro.material.shader=shaderTransparenciaMuro;
+			rendererMuro.material.mainTexture= texturaInvisibilidadMuro;
+			StartCoroutine(FadeTransparenciaMuro(rendererMuro,tiempoFade));
 		}
 
 	}
 
-	IEnumerator FadeTransparenciaMuro(Renderer textura,float tiempo)
+	IEnumerator FadeTransparenciaMuro(Renderer rendererMuro,float tiempo)
 	{
 
 		float start = 1.0f;
@@ -1060,10 +1060,10 @@ public class Juego : MonoBehaviour
 		float step = 1.0f / tiempo;
 		while( i < 1.0f  ) {
 
-			if(textura!=null)
+			if(rendererMuro!=null)
 			{
 			i += step * Time.deltaTime;       
-				textura.material.SetFloat("_echoAlpha",Mathf.Lerp(start, end, i) * Mathf.Abs( 1.0f ));
+				rendererMuro.material.SetFloat("_echoAlpha",Mathf.Lerp(start, end, i) * Mathf.Abs( 1.0f ));
 				yield return new WaitForSeconds( 0 );
 			}else
 			{
