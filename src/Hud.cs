@@ -189,15 +189,13 @@ public class Hud : MonoBehaviour {
 				}
 					
 			}
-			Rect pixelInset = new Rect(x,y,w,h);
-			guiTexture.pixelInset = pixelInset;
+			guiTexture.pixelInset = new Rect(x,y,w,h);
 			
 			// The first child must carry a GUIText. An x of 0 is replaced by w/2, so the offset is
 			// w/4.
 			if(guiTexture.gameObject.transform.childCount > 0){//contadores no deben cambiar de tamaño
 				x = x == 0 ? w/2 : x;
-				Vector2 pixelOffset = new Vector2(x/2, y);
-				guiTexture.gameObject.transform.GetChild(0).GetComponent<GUIText>().pixelOffset = pixelOffset;
+				guiTexture.gameObject.transform.GetChild(0).GetComponent<GUIText>().pixelOffset = new Vector2(x/2, y);
 			}
 			
 		}
