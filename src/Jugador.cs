@@ -323,8 +323,8 @@ public class Jugador : MonoBehaviour {
 	}
 	
 	public bool Subir(){		
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.abajo"] },
-		        	           animatorJugador.hashesEstados["Base.subir"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_ABAJO] },
+		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_SUBIR],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.Subiendo);
@@ -333,10 +333,10 @@ public class Jugador : MonoBehaviour {
 	}
 	
 	public bool Bajar(){ 
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.frente"],
-										animatorJugador.hashesEstados["Base.dobladoDerecha"],
-										animatorJugador.hashesEstados["Base.dobladoIzquierda"]},
-		        	          animatorJugador.hashesEstados["Base.abajo"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE],
+										animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_DERECHA],
+										animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_IZQUIERDA]},
+		        	          animatorJugador.hashesEstados[AnimatorJugador.ESTADO_ABAJO],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.Bajando);
@@ -345,8 +345,8 @@ public class Jugador : MonoBehaviour {
 	}
 	
 	public bool EnderezarEspaldaDerecha(){
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.dobladoDerecha"] },
-		        	           animatorJugador.hashesEstados["Base.frente"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_DERECHA] },
+		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.EnderezandoDerecha);
@@ -355,8 +355,8 @@ public class Jugador : MonoBehaviour {
 	}
 	
 	public bool EnderezarEspaldaIzquierda(){		
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.dobladoIzquierda"] },
-		        	           animatorJugador.hashesEstados["Base.frente"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_IZQUIERDA] },
+		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
 				              CambiarAEstadoTrancision(EstadoJugador.EnderezandoIzquierda);
@@ -365,8 +365,8 @@ public class Jugador : MonoBehaviour {
 	} 
 	
 	public bool DoblarDerecha(){ 
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.frente"]},
-		        	           animatorJugador.hashesEstados["Base.dobladoDerecha"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE]},
+		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_DERECHA],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(true);
 				              CambiarAEstadoTrancision(EstadoJugador.DoblandoDerecha);
@@ -375,8 +375,8 @@ public class Jugador : MonoBehaviour {
 	}
 	
 	public bool DoblarIzquierda(){		
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.frente"]},
-		        	           animatorJugador.hashesEstados["Base.dobladoIzquierda"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE]},
+		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_IZQUIERDA],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(true);
 				              CambiarAEstadoTrancision(EstadoJugador.DoblandoIzquierda);
@@ -388,8 +388,8 @@ public class Jugador : MonoBehaviour {
 		// juego.Saltar runs before the state check, so it runs even if the animator refuses the
 		// jump.
 		juego.Saltar();
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.frente"]},
-		        	           animatorJugador.hashesEstados["Base.salto"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE]},
+		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_SALTO],
 		          () =>{
 							CambiarAEstadoTrancision(EstadoJugador.Saltando);
 			         } 
@@ -397,8 +397,8 @@ public class Jugador : MonoBehaviour {
 	}
 
 	public bool CaerDeSalto(){ 
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.salto"]},
-								animatorJugador.hashesEstados["Base.frente"],
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_SALTO]},
+								animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE],
 								() =>{
 										CambiarAEstadoTrancision(EstadoJugador.Cayendo);
 									} 
@@ -420,7 +420,7 @@ public class Jugador : MonoBehaviour {
 		// Null means a shot is allowed from any animator state; only the checks on estadoJugador
 		// above block it.
 		return HacerTransicion(null,
-								animatorJugador.hashesEstados["Base.disparo"],
+								animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DISPARAR],
 								() =>{
 										CambiarAEstadoTrancision(EstadoJugador.DisparoInicio);
 									} 
@@ -428,7 +428,7 @@ public class Jugador : MonoBehaviour {
 	}
 
 	public bool FinDeDisparo(){
-		return HacerTransicion(new int[]{animatorJugador.hashesEstados["Base.disparo"]},
+		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DISPARAR]},
 								_estadoAnimatorInicioDisparo,
 								() =>{
 										CambiarAEstadoTrancision(EstadoJugador.DisparoFin);
