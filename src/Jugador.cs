@@ -53,8 +53,8 @@ public class Jugador : MonoBehaviour {
 	/// Keyed only by transitional states; a state that is absent here counts as settled, and
 	/// OnAnimatorIK then applies its fixed IK pose instead of blending.
 	/// </summary>
-	private Dictionary<EstadoJugador,TrancisionEstado> _dictTrancisiones;
-	private TrancisionEstado _trancisionActual;
+	private Dictionary<EstadoJugador,TrancisionEstado> _dictTransiciones;
+	private TrancisionEstado _transicionActual;
 		
 	public Ik ikFrontal;
 	public Ik ikAbajo;
@@ -84,24 +84,24 @@ public class Jugador : MonoBehaviour {
 	/// <summary>
 	/// Static, so the value is shared by every Jugador instance in the scene.
 	/// </summary>
-	private static bool _esperarUnFrameFinalTrancision;
+	private static bool _esperarUnFrameFinalTransicion;
 	
 	public void Start () {
 		juego = FindObjectOfType<Juego>();
-		_dictTrancisiones = new Dictionary<EstadoJugador, TrancisionEstado>();
-		_dictTrancisiones.Add(EstadoJugador.GirandoFrente, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
+		_dictTransiciones = new Dictionary<EstadoJugador, TrancisionEstado>();
+		_dictTransiciones.Add(EstadoJugador.GirandoFrente, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
 		// A null IK means no destination pose, so the start pose only fades out during the
 		// transition.
-		_dictTrancisiones.Add(EstadoJugador.Saltando, new TrancisionEstado(null,EstadoJugador.Salto));
-		_dictTrancisiones.Add(EstadoJugador.Cayendo, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
-		_dictTrancisiones.Add(EstadoJugador.Bajando, new TrancisionEstado(ikAbajo,EstadoJugador.Abajo));
-		_dictTrancisiones.Add(EstadoJugador.Subiendo, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
-		_dictTrancisiones.Add(EstadoJugador.DoblandoDerecha, new TrancisionEstado(ikDobladoDer,EstadoJugador.DobladoDer));
-		_dictTrancisiones.Add(EstadoJugador.DoblandoIzquierda, new TrancisionEstado(ikDobladoIzq,EstadoJugador.DobladoIzq));
-		_dictTrancisiones.Add(EstadoJugador.EnderezandoDerecha, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
-		_dictTrancisiones.Add(EstadoJugador.EnderezandoIzquierda, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
-		_dictTrancisiones.Add(EstadoJugador.DisparoInicio, new TrancisionEstado(null,EstadoJugador.Disparo));
-		_dictTrancisiones.Add(EstadoJugador.DisparoFin, new TrancisionEstado(null,EstadoJugador.Frente));
+		_dictTransiciones.Add(EstadoJugador.Saltando, new TrancisionEstado(null,EstadoJugador.Salto));
+		_dictTransiciones.Add(EstadoJugador.Cayendo, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
+		_dictTransiciones.Add(EstadoJugador.Bajando, new TrancisionEstado(ikAbajo,EstadoJugador.Abajo));
+		_dictTransiciones.Add(EstadoJugador.Subiendo, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
+		_dictTransiciones.Add(EstadoJugador.DoblandoDerecha, new TrancisionEstado(ikDobladoDer,EstadoJugador.DobladoDer));
+		_dictTransiciones.Add(EstadoJugador.DoblandoIzquierda, new TrancisionEstado(ikDobladoIzq,EstadoJugador.DobladoIzq));
+		_dictTransiciones.Add(EstadoJugador.EnderezandoDerecha, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
+		_dictTransiciones.Add(EstadoJugador.EnderezandoIzquierda, new TrancisionEstado(ikFrontal,EstadoJugador.Frente));
+		_dictTransiciones.Add(EstadoJugador.DisparoInicio, new TrancisionEstado(null,EstadoJugador.Disparo));
+		_dictTransiciones.Add(EstadoJugador.DisparoFin, new TrancisionEstado(null,EstadoJugador.Frente));
 
 		CambiarAEstado(ikFrontal,EstadoJugador.Frente);
 	}
@@ -136,7 +136,7 @@ public class Jugador : MonoBehaviour {
 		}
 	}
 	
-	Ik _ikTrancision;
+	Ik _ikTransicion;
 	
 	/// <summary>
 	/// Called by the animator each frame during the IK pass; a transitional state blends poses, and
@@ -146,16 +146,16 @@ public class Jugador : MonoBehaviour {
 		if(juego.EstaEstadoJugando()){
 			juego.MoverCabeza();
 		}
-		if(_dictTrancisiones.TryGetValue(estadoJugador, out _trancisionActual)){
-			ActualizarTransicionIk(_trancisionActual);
-			ActualizarPosConIk(_ikTrancision,true);
+		if(_dictTransiciones.TryGetValue(estadoJugador, out _transicionActual)){
+			ActualizarTransicionIk(_transicionActual);
+			ActualizarPosConIk(_ikTransicion,true);
 		}else if(_ikEstado != null){
 			ActualizarPosConIk(_ikEstado,false);
 		}
 		
 	}
 
-	private void ActualizarPosConIk(Ik ik,bool trancision){
+	private void ActualizarPosConIk(Ik ik,bool transicion){
 		// Clearing the flags first lets each goal be written once per frame; whichever limb writes
 		// a goal first wins.
 		for (int i = ikGoals.Length -1; i >= 0; i--) {
@@ -169,7 +169,7 @@ public class Jugador : MonoBehaviour {
 				// Limbs that follow the animation copy the bone position, so the IK target matches
 				// the animated pose and holding it changes nothing. This is skipped while blending
 				// so the blended targets are kept.
-				if(extremidad.usarAnimacion == true && trancision == false){
+				if(extremidad.usarAnimacion == true && transicion == false){
 					Vector3 posicionRelativa = jugadorTransform.InverseTransformPoint( extremidad.ikGoal.hueso.position );
 					extremidad.posicionIk = posicionRelativa;
 				}
@@ -177,7 +177,7 @@ public class Jugador : MonoBehaviour {
 
 			// Extra limbs receive the owner limb's target and weight before the owner's own goals
 			// are written, so they are claimed first.
-			if(trancision == false){
+			if(transicion == false){
 				for (int i = listaExtremidades.Count -1; i >= 0 ; i--) {
 					Extremidad extremidad = listaExtremidades[i];
 					if(extremidad.extraExtremidades != null){
@@ -237,14 +237,14 @@ public class Jugador : MonoBehaviour {
 	/// Records the current bone positions as each limb's start point before leaving, so the blend
 	/// starts from where the body really is and not from a stale target.
 	/// </summary>
-	private void CambiarAEstadoTrancision(EstadoJugador estado){
+	private void CambiarAEstadoTransicion(EstadoJugador estado){
 		if(_ikEstado != null){
 			_ikEstado.enabled = false;
 		}
 		
 		_ikInicio = _ikEstado;
-		// Throws KeyNotFoundException if the state has no entry in _dictTrancisiones.
-		_ikDestino = _dictTrancisiones[estado].ikJugador;
+		// Throws KeyNotFoundException if the state has no entry in _dictTransiciones.
+		_ikDestino = _dictTransiciones[estado].ikJugador;
 		estadoJugador = estado;
 		
 		if(_ikEstado != null){
@@ -265,7 +265,7 @@ public class Jugador : MonoBehaviour {
 	/// Example: at normalizedTime 0.25 an animation-driven limb gets weight 0.75, and a fixed limb
 	/// sits a quarter of the way from its start point to its destination point.
 	/// </summary>
-	public void ActualizarTransicionIk(TrancisionEstado trancision){
+	public void ActualizarTransicionIk(TrancisionEstado transicionEstado){
 		if(animatorJugador.animator.IsInTransition(0)){
 			AnimatorTransitionInfo transicion = animatorJugador.animator.GetAnimatorTransitionInfo(0);
 			float normalized = transicion.normalizedTime;
@@ -298,27 +298,27 @@ public class Jugador : MonoBehaviour {
 					}
 				}
 				
-				_ikTrancision = _ikDestino;
+				_ikTransicion = _ikDestino;
 				// One extra frame is kept after the transition ends before the state is switched,
 				// so the last blended targets are still applied for that frame.
-				_esperarUnFrameFinalTrancision = true;
+				_esperarUnFrameFinalTransicion = true;
 			}else if(_ikInicio != null){
 				_ikInicio.SetIkWeights(1-normalized);
-				_ikTrancision = _ikInicio;
-				_esperarUnFrameFinalTrancision = true;
+				_ikTransicion = _ikInicio;
+				_esperarUnFrameFinalTransicion = true;
 			}else if(_ikDestino != null){
 				_ikDestino.SetIkWeights(normalized);
-				_ikTrancision = _ikDestino;
+				_ikTransicion = _ikDestino;
 			}else{
 				Debug.LogError("Esta trancision no debe existir");
 			}
 			
-		}else if(_esperarUnFrameFinalTrancision){
-			_esperarUnFrameFinalTrancision = false;
+		}else if(_esperarUnFrameFinalTransicion){
+			_esperarUnFrameFinalTransicion = false;
 		}else{
 			// Transition finished: the destination IK is enabled and the state becomes the settled
 			// one.
-			CambiarAEstado(trancision.ikJugador,trancision.sigEstado);
+			CambiarAEstado(transicionEstado.ikJugador,transicionEstado.sigEstado);
 		}
 	}
 	
@@ -327,7 +327,7 @@ public class Jugador : MonoBehaviour {
 		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_SUBIR],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
-				              CambiarAEstadoTrancision(EstadoJugador.Subiendo);
+				              CambiarAEstadoTransicion(EstadoJugador.Subiendo);
 			         } 
 					 );
 	}
@@ -339,7 +339,7 @@ public class Jugador : MonoBehaviour {
 		        	          animatorJugador.hashesEstados[AnimatorJugador.ESTADO_ABAJO],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
-				              CambiarAEstadoTrancision(EstadoJugador.Bajando);
+				              CambiarAEstadoTransicion(EstadoJugador.Bajando);
 			         } 
 					 );
 	}
@@ -349,7 +349,7 @@ public class Jugador : MonoBehaviour {
 		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
-				              CambiarAEstadoTrancision(EstadoJugador.EnderezandoDerecha);
+				              CambiarAEstadoTransicion(EstadoJugador.EnderezandoDerecha);
 				            } 
 					 );
 	}
@@ -359,7 +359,7 @@ public class Jugador : MonoBehaviour {
 		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(false);
-				              CambiarAEstadoTrancision(EstadoJugador.EnderezandoIzquierda);
+				              CambiarAEstadoTransicion(EstadoJugador.EnderezandoIzquierda);
 			         } 
 					 );
 	} 
@@ -369,7 +369,7 @@ public class Jugador : MonoBehaviour {
 		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_DERECHA],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(true);
-				              CambiarAEstadoTrancision(EstadoJugador.DoblandoDerecha);
+				              CambiarAEstadoTransicion(EstadoJugador.DoblandoDerecha);
 			         } 
 					 );
 	}
@@ -379,7 +379,7 @@ public class Jugador : MonoBehaviour {
 		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DOBLADO_IZQUIERDA],
 		          () =>{
 				              troncoJugador.colliderTroncoGirado.SetActive(true);
-				              CambiarAEstadoTrancision(EstadoJugador.DoblandoIzquierda);
+				              CambiarAEstadoTransicion(EstadoJugador.DoblandoIzquierda);
 			         } 
 					 );
 	}
@@ -391,7 +391,7 @@ public class Jugador : MonoBehaviour {
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE]},
 		        	           animatorJugador.hashesEstados[AnimatorJugador.ESTADO_SALTO],
 		          () =>{
-							CambiarAEstadoTrancision(EstadoJugador.Saltando);
+							CambiarAEstadoTransicion(EstadoJugador.Saltando);
 			         } 
 					 );
 	}
@@ -400,7 +400,7 @@ public class Jugador : MonoBehaviour {
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_SALTO]},
 								animatorJugador.hashesEstados[AnimatorJugador.ESTADO_FRENTE],
 								() =>{
-										CambiarAEstadoTrancision(EstadoJugador.Cayendo);
+										CambiarAEstadoTransicion(EstadoJugador.Cayendo);
 									} 
 					 );
 	}
@@ -415,14 +415,14 @@ public class Jugador : MonoBehaviour {
 		// The state before the shot is saved so that FinDeDisparo returns to the same animation
 		// state and IK pose.
 		_estadoAnimatorInicioDisparo = _estadoAnimator.nameHash;
-		_dictTrancisiones[EstadoJugador.DisparoFin].ikJugador = _ikEstado;
-		_dictTrancisiones[EstadoJugador.DisparoFin].sigEstado = estadoJugador;
+		_dictTransiciones[EstadoJugador.DisparoFin].ikJugador = _ikEstado;
+		_dictTransiciones[EstadoJugador.DisparoFin].sigEstado = estadoJugador;
 		// Null means a shot is allowed from any animator state; only the checks on estadoJugador
 		// above block it.
 		return HacerTransicion(null,
 								animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DISPARAR],
 								() =>{
-										CambiarAEstadoTrancision(EstadoJugador.DisparoInicio);
+										CambiarAEstadoTransicion(EstadoJugador.DisparoInicio);
 									} 
 					 );
 	}
@@ -431,7 +431,7 @@ public class Jugador : MonoBehaviour {
 		return HacerTransicion(new int[]{animatorJugador.hashesEstados[AnimatorJugador.ESTADO_DISPARAR]},
 								_estadoAnimatorInicioDisparo,
 								() =>{
-										CambiarAEstadoTrancision(EstadoJugador.DisparoFin);
+										CambiarAEstadoTransicion(EstadoJugador.DisparoFin);
 									} 
 					 );
 	}
