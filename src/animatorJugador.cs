@@ -109,22 +109,22 @@ public class AnimatorJugador : MonoBehaviour
         for (int j = listaTransiciones.Count - 1; j >= 0; j--)
         {
             TransicionAnimatorList transicionAnimatorList = listaTransiciones[j];
-            TransicionAnimatorDict value;
+            TransicionAnimatorDict transicionesInicio;
             // Rows that share a start hash are grouped under one entry.
-            if (!dicTransiciones.TryGetValue(transicionAnimatorList.hashEstadoInicio, out value))
+            if (!dicTransiciones.TryGetValue(transicionAnimatorList.hashEstadoInicio, out transicionesInicio))
             {
-                value = new TransicionAnimatorDict();
-                value.estadoInicio = transicionAnimatorList.estadoInicio;
-                value.hashEstadoInicio = transicionAnimatorList.hashEstadoInicio;
-                value.transiciones = new Dictionary<int, TransicionAnimatorData>();
-                dicTransiciones.Add(value.hashEstadoInicio, value);
+                transicionesInicio = new TransicionAnimatorDict();
+                transicionesInicio.estadoInicio = transicionAnimatorList.estadoInicio;
+                transicionesInicio.hashEstadoInicio = transicionAnimatorList.hashEstadoInicio;
+                transicionesInicio.transiciones = new Dictionary<int, TransicionAnimatorData>();
+                dicTransiciones.Add(transicionesInicio.hashEstadoInicio, transicionesInicio);
             }
             TransicionAnimatorData transicionAnimatorData = new TransicionAnimatorData();
             transicionAnimatorData.estadoFin = transicionAnimatorList.estadoFin;
             transicionAnimatorData.hashEstadoFin = transicionAnimatorList.hashEstadoFin;
             transicionAnimatorData.triggerTransicion = transicionAnimatorList.triggerTransicion;
             // A repeated start/end pair throws here, so each pair may appear only once.
-            value.transiciones.Add(transicionAnimatorList.hashEstadoFin, transicionAnimatorData);
+            transicionesInicio.transiciones.Add(transicionAnimatorList.hashEstadoFin, transicionAnimatorData);
         }
     }
 
@@ -134,10 +134,8 @@ public class AnimatorJugador : MonoBehaviour
     /// </summary>
     public bool TransicionAEstado(int hashEstadoInicio, int hashEstadoFin)
     {
-        TransicionAnimatorData transicionAnimatorData;
-        bool result;
-        transicionAnimatorData = TransicionDataParaEstados(hashEstadoInicio, hashEstadoFin);
-        result = transicionAnimatorData != null;
+        TransicionAnimatorData transicionAnimatorData = TransicionDataParaEstados(hashEstadoInicio, hashEstadoFin);
+        bool result = transicionAnimatorData != null;
         if (result)
         {
             animator.SetInteger(hashTransicion, (int)transicionAnimatorData.triggerTransicion);
@@ -152,13 +150,11 @@ public class AnimatorJugador : MonoBehaviour
     /// </summary>
     public TransicionAnimatorData TransicionDataParaEstados(int hashEstadoInicio, int hashEstadoFin)
     {
-        TransicionAnimatorDict value;
-        TransicionAnimatorData value2;
-        value = null;
-        value2 = null;
-        if (dicTransiciones.TryGetValue(hashEstadoInicio, out value) && value.transiciones.TryGetValue(hashEstadoFin, out value2))
+        TransicionAnimatorDict transicionesInicio = null;
+        TransicionAnimatorData transicionData = null;
+        if (dicTransiciones.TryGetValue(hashEstadoInicio, out transicionesInicio) && transicionesInicio.transiciones.TryGetValue(hashEstadoFin, out transicionData))
         {
-            return value2;
+            return transicionData;
         }
         return null;
     }
