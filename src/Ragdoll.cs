@@ -13,16 +13,16 @@ public class Ragdoll : MonoBehaviour
                                   original.transform.position,
                                   original.transform.rotation) as GameObject;
 
-        List<Transform> list = new List<Transform>(original.transform.GetComponentsInChildren<Transform>());
+        List<Transform> huesosPorEmparejar = new List<Transform>(original.transform.GetComponentsInChildren<Transform>());
         Transform[] newChildren = ragdoll.transform.GetComponentsInChildren<Transform>();
         for (int i = 0; i < newChildren.Length; i++)
         {
             // Each match is removed, so repeated bone names pair up in order; unmatched bones keep
             // the prefab pose.
-            Transform match = list.Find(t => t.name == newChildren[i].name);
+            Transform match = huesosPorEmparejar.Find(t => t.name == newChildren[i].name);
             if (match != null)
             {
-                list.Remove(match);
+                huesosPorEmparejar.Remove(match);
             }
             else
             {
