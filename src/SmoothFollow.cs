@@ -35,19 +35,19 @@ public class SmoothFollow : MonoBehaviour
         {
             return;
         }
-        float num = offsetRotacion;
-        float num2 = target.position.y + height + offsetHeight;
-        float num3 = base.transform.eulerAngles.y;
-        float num4 = base.transform.position.y;
+        float wantedRotationAngle = offsetRotacion;
+        float wantedHeight = target.position.y + height + offsetHeight;
+        float currentRotationAngle = base.transform.eulerAngles.y;
+        float currentHeight = base.transform.position.y;
         // Yaw eases toward the fixed offsetRotacion, not the target's heading. At 60 fps a damping
         // of 3 closes 5% of the gap per frame.
-        num3 = Mathf.LerpAngle(num3, num, rotationDamping * Time.deltaTime);
-        num4 = Mathf.Lerp(num4, num2, heightDamping * Time.deltaTime);
-        Quaternion rotation = Quaternion.Euler(0f, num3, 0f);
+        currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
+        currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
+        Quaternion rotation = Quaternion.Euler(0f, currentRotationAngle, 0f);
         // Horizontal position snaps to the target, and only height is smoothed.
         base.transform.position = target.position;
         base.transform.position -= rotation * Vector3.forward * distance;
-        base.transform.position = new Vector3(base.transform.position.x, num4, base.transform.position.z);
+        base.transform.position = new Vector3(base.transform.position.x, currentHeight, base.transform.position.z);
         base.transform.LookAt(target.position + new Vector3(0f, offsetHeight, 0f));
     }
 }
