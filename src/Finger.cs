@@ -17,11 +17,4 @@ public class Finger {
 	public Vector2 startPosition;
 	public int tapCount;
 	public int touchCount;
-
-	/// <summary>
-	/// Fields keep their defaults: zero vectors and counts, null pickedObject.
-	/// </summary>
-	public Finger(){
-
-	}
 }

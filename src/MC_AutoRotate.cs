@@ -4,10 +4,6 @@ public class MC_AutoRotate : MonoBehaviour
 {
     public Vector3 rotation;
 
-    public MC_AutoRotate()
-    {
-    }
-
     /// <summary>
     /// The rotation is in degrees per second because it is scaled by frame time.
     /// </summary>
