@@ -46,7 +46,7 @@ public class Muro : MonoBehaviour
 
    
 
-    public void Inicializar(Juego gl, Transform jugador)
+    public void Inicializar(Juego juego, Transform jugador)
     {
         // Pool for "aleatorios" walls; each draw removes the type it picks, so walls in one row
         // never get the same drawn type.
@@ -56,7 +56,7 @@ public class Muro : MonoBehaviour
         listaAleatorios.Add(Nivel.TipoMuro.solido);
         listaAleatorios.Add(Nivel.TipoMuro.saltar);
         listaAleatorios.Add(Nivel.TipoMuro.girado);    
-        _juego = gl;
+        _juego = juego;
         _rootJugador = jugador.parent;
         _jugador = jugador;
         _nivelActual = _juego.niveles[_juego.numNivelActual];
@@ -105,7 +105,7 @@ public class Muro : MonoBehaviour
             // Random.Range with ints excludes the maximum, so numManos 3 gives 0 to 2; numManos
             // and numPies must be at least 1 and within the arm and foot array lengths.
             m[0] = Random.Range(0, _nivelActual.numManos);
-            m[1] = Random.Range(0, _nivelActual.numManos); ;
+            m[1] = Random.Range(0, _nivelActual.numManos);
             m[2] = Random.Range(0, _nivelActual.numPies);
             m[3] = Random.Range(0, _nivelActual.numPies);
             GameObject brazoIzqMuro = brazoIzq[m[0]];
@@ -161,9 +161,9 @@ public class Muro : MonoBehaviour
             m[3] = -2;
             indiceMuros.Add(m);
 
-            var muroIzqPrefab = murosGirados[m[0]];
-            var miHoyo = Instantiate(muroIzqPrefab, transform.position, muroIzqPrefab.transform.rotation) as GameObject;
-            miHoyo.GetComponent<TriggerMuro>().Inicializar(_jugador, this, muroIzqPrefab, muroTransform);
+            var muroGiradoPrefab = murosGirados[m[0]];
+            var miHoyo = Instantiate(muroGiradoPrefab, transform.position, muroGiradoPrefab.transform.rotation) as GameObject;
+            miHoyo.GetComponent<TriggerMuro>().Inicializar(_jugador, this, muroGiradoPrefab, muroTransform);
 
             // About 40% of turned walls are flipped 180 degrees, and a turn tutorial is switched
             // to match the direction actually needed.
@@ -211,23 +211,23 @@ public class Muro : MonoBehaviour
     private GameObject CrearMuroSalto(Vector3 posicion, Transform muro)
     {
 
-        var muroPrefab = Instantiate(muroSalto, posicion, muroSalto.transform.rotation) as GameObject;
-        muroPrefab.GetComponent<TriggerMuro>().Inicializar(_jugador, this, muroSalto, muro);
-        return muroPrefab;
+        var muroInstanciado = Instantiate(muroSalto, posicion, muroSalto.transform.rotation) as GameObject;
+        muroInstanciado.GetComponent<TriggerMuro>().Inicializar(_jugador, this, muroSalto, muro);
+        return muroInstanciado;
     }
 
     private GameObject CrearMuroSolido(Vector3 posicion, Transform muro)
     {
-        var muroPrefab = Instantiate(muroSolidoPrefab, posicion, muroSolidoPrefab.transform.rotation) as GameObject;
-        muroPrefab.GetComponent<TriggerMuro>().Inicializar(_jugador, this, muroSolidoPrefab, muro);
-        return muroPrefab;
+        var muroInstanciado = Instantiate(muroSolidoPrefab, posicion, muroSolidoPrefab.transform.rotation) as GameObject;
+        muroInstanciado.GetComponent<TriggerMuro>().Inicializar(_jugador, this, muroSolidoPrefab, muro);
+        return muroInstanciado;
     }
 
     private GameObject CrearAcelerador(Vector3 posicion)
     {
-        var objeto = Instantiate(aceleradorPrefab, posicion, transform.rotation) as GameObject;
-        objeto.transform.parent = transform;
-        return objeto;
+        var aceleradorInstanciado = Instantiate(aceleradorPrefab, posicion, transform.rotation) as GameObject;
+        aceleradorInstanciado.transform.parent = transform;
+        return aceleradorInstanciado;
     }
 
     public void AcelerarMuro()
