@@ -21,10 +21,10 @@ public class TriggerMuro : MonoBehaviour
 	}
 	
 	//Construccion
-	public void Inicializar(Transform j, Muro m, GameObject p, Transform padre)
+	public void Inicializar(Transform jugador, Muro filaMuros, GameObject prefabMuro, Transform padre)
 	{	
-		prefab = p;
-		muro = m;
+		prefab = prefabMuro;
+		muro = filaMuros;
 		transform.parent = padre;
 	}
 	
