@@ -6,43 +6,38 @@ public class EquipItems : MonoBehaviour
 {
 	public int[] itemIDs;
 
-	public EquipItems()
-	{
-	}
-
 	/// <summary>
 	/// A null or empty list equips nothing. The script removes itself either way, so it runs only
 	/// once.
 	/// </summary>
 	private void Start()
 	{
-		if (this.itemIDs != null && (int)this.itemIDs.Length > 0)
+		if (this.itemIDs != null && this.itemIDs.Length > 0)
 		{
-			InvEquipment component = base.GetComponent<InvEquipment>();
-			if (component == null)
+			InvEquipment equipment = base.GetComponent<InvEquipment>();
+			if (equipment == null)
 			{
-				component = base.gameObject.AddComponent<InvEquipment>();
+				equipment = base.gameObject.AddComponent<InvEquipment>();
 			}
 			// Random.Range with ints excludes the upper bound, so quality falls in 0 to 11.
-			int num = 12;
-			int length = (int)this.itemIDs.Length;
-			for (int i = 0; i < length; i++)
+			int qualityCount = 12;
+			for (int i = 0; i < this.itemIDs.Length; i++)
 			{
-				int num1 = this.itemIDs[i];
-				InvBaseItem invBaseItem = InvDatabase.FindByID(num1);
+				int id = this.itemIDs[i];
+				InvBaseItem invBaseItem = InvDatabase.FindByID(id);
 				// An unknown ID is logged and skipped, and the other items are still equipped.
 				if (invBaseItem == null)
 				{
-					UnityEngine.Debug.LogWarning(string.Concat("Can't resolve the item ID of ", num1));
+					UnityEngine.Debug.LogWarning(string.Concat("Can't resolve the item ID of ", id));
 				}
 				else
 				{
-					InvGameItem invGameItem = new InvGameItem(num1, invBaseItem)
+					InvGameItem invGameItem = new InvGameItem(id, invBaseItem)
 					{
-						quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, num),
+						quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, qualityCount),
 						itemLevel = NGUITools.RandomRange(invBaseItem.minItemLevel, invBaseItem.maxItemLevel)
 					};
-					component.Equip(invGameItem);
+					equipment.Equip(invGameItem);
 				}
 			}
 		}
