@@ -7,10 +7,6 @@ public class EquipRandomItem : MonoBehaviour
 {
 	public InvEquipment equipment;
 
-	public EquipRandomItem()
-	{
-	}
-
 	/// <summary>
 	/// The click is ignored when no equipment is set or the first database has no items.
 	/// </summary>
@@ -26,13 +22,13 @@ public class EquipRandomItem : MonoBehaviour
 		{
 			return;
 		}
-		int num = 12;
+		int qualityCount = 12;
 		// The upper bound is excluded, so the index is always from 0 to Count - 1.
-		int num1 = UnityEngine.Random.Range(0, items.Count);
-		InvBaseItem item = items[num1];
+		int index = UnityEngine.Random.Range(0, items.Count);
+		InvBaseItem item = items[index];
 		InvGameItem invGameItem = new InvGameItem((InvDatabase.list[0].databaseID << 16) + item.id16, item)
 		{
-			quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, num),
+			quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, qualityCount),
 			itemLevel = NGUITools.RandomRange(item.minItemLevel, item.maxItemLevel)
 		};
 		this.equipment.Equip(invGameItem);
