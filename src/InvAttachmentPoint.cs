@@ -10,10 +10,6 @@ public class InvAttachmentPoint : MonoBehaviour
 
 	private GameObject mChild;
 
-	public InvAttachmentPoint()
-	{
-	}
-
 	/// <summary>
 	/// Attaching the same prefab again keeps the current child. A null prefab only removes it.
 	/// </summary>
@@ -28,15 +24,15 @@ public class InvAttachmentPoint : MonoBehaviour
 			}
 			if (this.mPrefab != null)
 			{
-				Transform transforms = base.transform;
-				this.mChild = UnityEngine.Object.Instantiate(this.mPrefab, transforms.position, transforms.rotation) as GameObject;
-				Transform vector3 = this.mChild.transform;
+				Transform point = base.transform;
+				this.mChild = UnityEngine.Object.Instantiate(this.mPrefab, point.position, point.rotation) as GameObject;
+				Transform child = this.mChild.transform;
 				// Parenting keeps the world transform, so the local values are reset afterwards to
 				// sit the child exactly on the attachment point.
-				vector3.parent = transforms;
-				vector3.localPosition = Vector3.zero;
-				vector3.localRotation = Quaternion.identity;
-				vector3.localScale = Vector3.one;
+				child.parent = point;
+				child.localPosition = Vector3.zero;
+				child.localRotation = Quaternion.identity;
+				child.localScale = Vector3.one;
 			}
 		}
 		return this.mChild;
