@@ -26,34 +26,34 @@ public class BotonesGrid : MonoBehaviour
         }
         // Active buttons are split in half: the first half goes at -e, -3e, -5e… and the second at
         // e, 3e, 5e…. With 4 buttons and e=0.05 that gives -0.05, -0.15, 0.05, 0.15.
-        int num = listaBotones.Count / 2;
-        float num2 = 0f - espacioInicial;
-        for (int i = 0; i < num; i++)
+        int mitad = listaBotones.Count / 2;
+        float desplazamiento = -espacioInicial;
+        for (int i = 0; i < mitad; i++)
         {
             if (i == 0)
             {
-                num2 = 0f - espacioInicial;
+                desplazamiento = -espacioInicial;
             }
             else
             {
-                num2 -= espacioInicial * 2f;
+                desplazamiento -= espacioInicial * 2f;
             }
-            listaBotones[i].relativeOffset.x = num2;
+            listaBotones[i].relativeOffset.x = desplazamiento;
         }
-        num2 = espacioInicial;
+        desplazamiento = espacioInicial;
         // With an odd count, the last active button keeps its offset.
-        int j = num;
-        while (j < num * 2)
+        int j = mitad;
+        while (j < mitad * 2)
         {
-            if (j == num)
+            if (j == mitad)
             {
-                num2 = espacioInicial;
+                desplazamiento = espacioInicial;
             }
             else
             {
-                num2 += espacioInicial * 2f;
+                desplazamiento += espacioInicial * 2f;
             }
-            listaBotones[j].relativeOffset.x = num2;
+            listaBotones[j].relativeOffset.x = desplazamiento;
             j++;
         }
     }
