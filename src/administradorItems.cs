@@ -165,11 +165,11 @@ public class AdministradorItems : MonoBehaviour
     public int AumentarPuntaje(int nuevosPuntos)
     {
         // Adds to the stored total and saves at once. For example, 120 stored plus 30 returns 150.
-        int num = SecuredPlayerPrefs.GetInt(llavePuntos, 0);
-        num += nuevosPuntos;
-        SecuredPlayerPrefs.SetInt(llavePuntos, num);
+        int puntajeTotal = SecuredPlayerPrefs.GetInt(llavePuntos, 0);
+        puntajeTotal += nuevosPuntos;
+        SecuredPlayerPrefs.SetInt(llavePuntos, puntajeTotal);
         SecuredPlayerPrefs.Save();
-        return num;
+        return puntajeTotal;
     }
 
     public int Puntaje()
