@@ -74,7 +74,7 @@ public class MenuPrincipal : MonoBehaviour
     /// After 50 seconds the ad is shown only if scene 0 is still loaded, so no ad appears once Play
     /// has moved on to the game scene.
     /// </summary>
-    IEnumerator MostarPublidad()
+    IEnumerator MostrarPublicidad()
     {
         yield return new WaitForSeconds(50);
         if (Application.loadedLevel == 0)
@@ -85,7 +85,7 @@ public class MenuPrincipal : MonoBehaviour
 
     public void Start()
     {
-        StartCoroutine(MostarPublidad());
+        StartCoroutine(MostrarPublicidad());
     }
     public void ClicPlay()
     {      
