@@ -76,15 +76,15 @@ public class PanelTienda : MonoBehaviour {
 			int cantidad = itemSeleccionadoCompra.cantidadItemsPack; 
 
 		
-			string ret = menuOpciones.adminItems.dictItems[itemSeleccionadoCompra.tipoItem].nombre;
+			string nombreItem = menuOpciones.adminItems.dictItems[itemSeleccionadoCompra.tipoItem].nombre;
 		
 			string plural = string.Empty;
 			// Every item except "Lifes" gets "powerups" after its name in the message.
-			if(ret != "Lifes")
+			if(nombreItem != "Lifes")
 				plural ="powerups";
 		
 
-			string mensaje = "Added  " + cantidad + " \n" + ret + " "+ plural;
+			string mensaje = "Added  " + cantidad + " \n" + nombreItem + " "+ plural;
 
 			ventanaEmergente.Init("Store",mensaje,false,gameObject, null, "Cancel");
 
