@@ -68,22 +68,22 @@ public class TriggerItem : MonoBehaviour
 		{
 			// Each item type flies to its own screen corner; this is set before CogerItem is told
 			// about the pickup.
-			posCoinsHud = new Rect(0f,(float)Screen.height,50f,50f);
+			posCoinsHud = new Rect(0f,Screen.height,50f,50f);
 			juego.CogerItem(tipo,gameObject);
 		}
 		if(gameObject.tag == "Invisibilidad")
 		{
-			posCoinsHud = new Rect(0f,(float)Screen.height,50f,50f);
+			posCoinsHud = new Rect(0f,Screen.height,50f,50f);
 			juego.CogerItem(tipo,gameObject);
 		}
 		if(gameObject.tag == "Cohete")
 		{
-			posCoinsHud = new Rect(0f,(float)(Screen.height/2),50f,50f);
+			posCoinsHud = new Rect(0f,Screen.height/2,50f,50f);
 			juego.CogerItem(tipo,gameObject);
 		}
 		if(gameObject.tag == "Vida")
 		{
-			posCoinsHud = new Rect((Screen.width-50),(float)Screen.height,50f,50f);
+			posCoinsHud = new Rect((Screen.width-50),Screen.height,50f,50f);
 			juego.CogerItem(tipo,gameObject);
 		}
 		if(gameObject.tag == "Moneda")
