@@ -16,7 +16,7 @@ public class Sierra : MonoBehaviour
 	public bool esPrimerSierraDeDos;
 	
 	private float anteriorT;
-	private float direccion = -1;
+	private float sentidoGiro = -1;
 	
 	public float velocidad = 20f;
 	public float velRot = 40f;
@@ -49,14 +49,14 @@ public class Sierra : MonoBehaviour
 		// Spin sign follows whether t is rising or falling, so the blade turns with its travel.
 		if(anteriorT < t)
 		{
-			direccion = 1;
+			sentidoGiro = 1;
 		}
 		else
 		{
-			direccion = -1;
+			sentidoGiro = -1;
 		}
 		
-		modeloSierra.Rotate(0,0,Time.deltaTime * velRot * direccion);
+		modeloSierra.Rotate(0,0,Time.deltaTime * velRot * sentidoGiro);
 		modeloSierra.transform.position = puntoIzq + (_direccion * t);
 		
 		soporteSierra.transform.position = puntoIzq + (_direccion * t);
