@@ -117,13 +117,13 @@ public class Plataforma : MonoBehaviour
         escenario.TerminoFinSeccion();
     }
 
-    private  void RotarSuavizado(GameObject objeto, Vector3 rotacion, iTween.EaseType easyType,
+    private  void RotarSuavizado(GameObject objeto, Vector3 rotacion, iTween.EaseType easeType,
         string funcionOnComplete,float velocidad)
     {
         var iTweenhash = new System.Collections.Hashtable
         {
             {"amount",rotacion},
-            {"easetype", easyType},
+            {"easetype", easeType},
             {"oncomplete", funcionOnComplete},
             {"speed", velocidad},           
             {"oncompletetarget", this.gameObject}
@@ -131,13 +131,13 @@ public class Plataforma : MonoBehaviour
         iTween.RotateAdd(objeto, iTweenhash);
     }
 
-    private void MoverITween(Vector3 posicion, iTween.EaseType easyType, bool orientar,
+    private void MoverITween(Vector3 posicion, iTween.EaseType easeType, bool orientar,
         string funcionOnComplete, float lookTime,float velocidad)
     {
         var iTweenhash = new System.Collections.Hashtable
         {
             {"position", posicion},
-            {"easetype", easyType},
+            {"easetype", easeType},
             {"orienttopath", orientar},
             {"oncomplete", funcionOnComplete},
             {"looktime", lookTime},
