@@ -32,7 +32,7 @@ public class ControlEscenario : MonoBehaviour {
     public GameObject[] listaModelosExternos;
     int aleatorioFinSeccion;
     public GameObject tunelSeccionRecta;
-	bool creoTunelSeecionRecta = false;
+	bool creoTunelSeccionRecta = false;
 	public Texture[] texturasTunelPasillo;
     public GameObject prefabTunel;
     GameObject tunel;
@@ -116,7 +116,7 @@ public class ControlEscenario : MonoBehaviour {
 
     /// <summary>
     /// Requires CrearSeccionRecta to have run first, because aleatorioFinSeccion and
-    /// creoTunelSeecionRecta are set there. The same index chooses both the trigger's target and
+    /// creoTunelSeccionRecta are set there. The same index chooses both the trigger's target and
     /// the turn model, so the two always agree.
     /// </summary>
     void CrearFinSeccion() {
@@ -133,7 +133,7 @@ public class ControlEscenario : MonoBehaviour {
 
         // A turn that follows a corridor section gets a tunnel shell; otherwise it gets three
         // end-of-street buildings.
-        if( creoTunelSeecionRecta ) {
+        if( creoTunelSeccionRecta ) {
 			CrearTunnelSeccionCurva(seccionesGiroY[aleatorioFinSeccion]);
         } else {
             CrearModelosFinalCalle( puntoFinal, seccionesGiroY[aleatorioFinSeccion] );
@@ -194,33 +194,33 @@ public class ControlEscenario : MonoBehaviour {
 
 		//Creara la ciudad solo cuando no creo el pasillo antes.
 		if( UnityEngine.Random.value > 0.6f ) {
-            creoTunelSeecionRecta = false;
+            creoTunelSeccionRecta = false;
             CrearCiudad(aleatorioFinSeccion);
             CrearPiso();
         } else {
-            creoTunelSeecionRecta = true;
+            creoTunelSeccionRecta = true;
             CrearTunnelSeccionRecta();
         }        
     }
 
     void CrearTunnelSeccionRecta() {
-        GameObject prefablSeccionRecta = (GameObject)Instantiate(tunelSeccionRecta,
+        GameObject tunelPasillo = (GameObject)Instantiate(tunelSeccionRecta,
                                                                  ultimaSeccionCreada.transform.position,
                                                                  ultimaSeccionCreada.transform.rotation);
 
-        prefablSeccionRecta.transform.parent = ultimaSeccionCreada.transform;
+        tunelPasillo.transform.parent = ultimaSeccionCreada.transform;
 
 
-		GameObject tunelRecta = prefablSeccionRecta.transform.FindChild("tunelRecta1").gameObject;
+		GameObject tunelRecta = tunelPasillo.transform.FindChild("tunelRecta1").gameObject;
 		tunelRecta.renderer.material.mainTexture = texturasTunelPasillo[UnityEngine.Random.Range(0,texturasTunelPasillo.Length)];
     }
 
     void CrearTunnelSeccionCurva(Seccion seccion) {
-        GameObject prefablSeccionCurva= (GameObject)Instantiate(seccion.tunel,
+        GameObject tunelCurva= (GameObject)Instantiate(seccion.tunel,
                                                                 ultimaSeccionCreada.transform.position,
 		                                                        ultimaSeccionCreada.transform.rotation);
 
-        prefablSeccionCurva.transform.parent = ultimaSeccionCreada.transform;
+        tunelCurva.transform.parent = ultimaSeccionCreada.transform;
     }
 
     /// <summary>
@@ -261,12 +261,12 @@ public class ControlEscenario : MonoBehaviour {
         // 108, 144. Each one alternates randomly between x = 13.3 and x = -13.3.
         for( int i = 0; i < cantidad; i++ ) {
             int posProp = UnityEngine.Random.Range( 0, posicionProp.Length );
-            int proppo = UnityEngine.Random.Range(0, escenario[nivelEscenario].prefabProp.Length);
+            int aleatorioProp = UnityEngine.Random.Range(0, escenario[nivelEscenario].prefabProp.Length);
             int espacioProp = 36;
             float tiempoAnimacion = UnityEngine.Random.Range(0f, 5f);
 
 
-            instanciaProp = (GameObject)Instantiate( escenario[nivelEscenario].prefabProp[proppo],
+            instanciaProp = (GameObject)Instantiate( escenario[nivelEscenario].prefabProp[aleatorioProp],
                                                      ultimaSeccionCreada.transform.position,
                                                      ultimaSeccionCreada.transform.rotation );
 
@@ -392,7 +392,7 @@ public class ControlEscenario : MonoBehaviour {
 
     IEnumerator BorrarItemsPropsViejos() {
         yield return new WaitForSeconds(0.01f);
-        listaProps.RemoveAll(delegate(GameObject GameObject){ return GameObject == null; });
+        listaProps.RemoveAll(delegate(GameObject prop){ return prop == null; });
     }
 
     readonly float[] posicionItem = { 3, 0, -3 };
