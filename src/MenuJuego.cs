@@ -39,10 +39,6 @@ public class MenuJuego : MonoBehaviour
 
     public UILabel[] labelPuntos;
 
-    public MenuJuego()
-    {
-    }
-
     private void Start()
     {
         // Picks the save-me sprites for the current orientation; ActivarBtnSaveMe and AnimarSaveMe
@@ -55,7 +51,7 @@ public class MenuJuego : MonoBehaviour
         {
             this.spritesSaveMe = this.spritesSaveMeLandscape;
         }
-        this.spritesSaveMeTam = (int)this.spritesSaveMe.Length;
+        this.spritesSaveMeTam = this.spritesSaveMe.Length;
     }
 
     public void CogioMoneda()
@@ -170,10 +166,9 @@ public class MenuJuego : MonoBehaviour
     {
         // All save-me sprites start hidden so AnimarSaveMe can reveal them one at a time.
         this.panelHUD[(int)MenuOpciones.tipoPanel].SetActive(false);
-        UISprite[] uISpriteArray = this.spritesSaveMe;
-        for (int i = 0; i < (int)uISpriteArray.Length; i++)
+        for (int i = 0; i < this.spritesSaveMe.Length; i++)
         {
-            uISpriteArray[i].gameObject.SetActive(false);
+            this.spritesSaveMe[i].gameObject.SetActive(false);
         }
         this.panelSaveMe[(int)MenuOpciones.tipoPanel].SetActive(activar);
     }
@@ -187,25 +182,24 @@ public class MenuJuego : MonoBehaviour
 
     private void AsignarLabelMuros()
     {
-        string str = this.juego.NumMurosPasados().ToString();
-        string str1 = "You reached";
-        string str2 = "wallss";
+        string cantidadMuros = this.juego.NumMurosPasados().ToString();
+        string textoAlcanzaste = "You reached";
+        string textoMuros = "wallss";
         // English uses the literal text, and other languages look both keys up. The English unit
         // is set to "walls", while the lookup key stays "wallss".
         if (this.menuOpciones.diccionario.idioma != Diccionario.Idioma.Ingles)
         {
-            str1 = this.menuOpciones.diccionario.Traductor("You reached");
-            str2 = this.menuOpciones.diccionario.Traductor("wallss");
+            textoAlcanzaste = this.menuOpciones.diccionario.Traductor("You reached");
+            textoMuros = this.menuOpciones.diccionario.Traductor("wallss");
         }
         else
         {
-            str2 = "walls";
+            textoMuros = "walls";
         }
         // Example: 7 walls in English gives "You reached  7  walls", with two spaces around the
         // number.
-        this.labelNumeroMuros[(int)MenuOpciones.tipoPanel].text = string.Concat(str1, "  ", str, "  ", str2);
-        int item = this.juego.adminItems.Puntaje();
-        this.labelPuntos[(int)MenuOpciones.tipoPanel].text = item.ToString();
+        this.labelNumeroMuros[(int)MenuOpciones.tipoPanel].text = string.Concat(textoAlcanzaste, "  ", cantidadMuros, "  ", textoMuros);
+        this.labelPuntos[(int)MenuOpciones.tipoPanel].text = this.juego.adminItems.Puntaje().ToString();
     }
 
     /// <summary>
