@@ -273,7 +273,7 @@ public class PanelPuntajes :  MonoBehaviour {
 			string [] datos = consultaSQL.text.Split('&');
 			
 			
-			int n = 1;
+			int puesto = 1;
 			
 			labelPosicionJugador[(int)MenuOpciones.tipoPanel].text = string.Empty;
 			
@@ -291,7 +291,7 @@ public class PanelPuntajes :  MonoBehaviour {
 					string[] nuevoPuntaje = new string[3];
 					
 					
-					nuevoPuntaje[0] = n.ToString();
+					nuevoPuntaje[0] = puesto.ToString();
 					
 					nuevoPuntaje[1] = nombreYpuntos[0];
 					
@@ -300,10 +300,10 @@ public class PanelPuntajes :  MonoBehaviour {
 					// Blank or single-space names still use up a rank number but are not shown, so
 					// the displayed ranks can skip.
 					if (nombreYpuntos[0] != string.Empty && nombreYpuntos[0] != " ") {
-						AdicionarListasPuntajes(n.ToString(),nombreYpuntos[0],nombreYpuntos[1]);
+						AdicionarListasPuntajes(puesto.ToString(),nombreYpuntos[0],nombreYpuntos[1]);
 					}
 					
-					n++;
+					puesto++;
 				}
 			}
 			
@@ -341,9 +341,7 @@ public class PanelPuntajes :  MonoBehaviour {
 	
 
 
-		WWW w = new WWW("http://scores.example/nokabe/GuardarPuntajeNokabe.php",form);
-		
-		yield return w;
+		yield return new WWW("http://scores.example/nokabe/GuardarPuntajeNokabe.php",form);
 		
 		yield return null;
 	}
