@@ -142,8 +142,7 @@ public class PanelLogin : MonoBehaviour {
 	/// </summary>
 	public  bool  ConectadoGooglePlus()
 	{
-		bool existe = Social.localUser.authenticated;
-		return existe;
+		return Social.localUser.authenticated;
 
 	}
 
