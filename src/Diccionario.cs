@@ -106,13 +106,13 @@ public class Diccionario  : MonoBehaviour{
 
 		GuardarTextoOrignalIngles();
         
-        int idiomaGuardada = PlayerPrefs.GetInt("idioma", -1);
+        int idiomaGuardado = PlayerPrefs.GetInt("idioma", -1);
 		
-		if( idiomaGuardada != -1 ){
-			idioma = (Idioma)idiomaGuardada;
+		if( idiomaGuardado != -1 ){
+			idioma = (Idioma)idiomaGuardado;
 		}
 		
-        if (idiomaGuardada == -1)
+        if (idiomaGuardado == -1)
         {
             if (Application.systemLanguage == SystemLanguage.Spanish)
                 CambiarIdioma(Idioma.Espanol);
@@ -159,16 +159,16 @@ public class Diccionario  : MonoBehaviour{
 	
 		
 	public void GuardarTextoOrignalIngles(){
-		foreach (UILabel aux in todosLabels){
-			aux.textoIngles = aux.text;
+		foreach (UILabel label in todosLabels){
+			label.textoIngles = label.text;
 		}
 	}  
 	public void TraducirTodosLabels(){
 		
-		foreach (UILabel aux in todosLabels){
-			 Traductor (aux);
+		foreach (UILabel label in todosLabels){
+			 Traductor (label);
 			// Lets UIStretch run again so the label's layout adapts to the new text length.
-			aux.gameObject.GetComponent<UIStretch>().runOnlyOnce = false;
+			label.gameObject.GetComponent<UIStretch>().runOnlyOnce = false;
 		}
 		
 		
@@ -178,26 +178,26 @@ public class Diccionario  : MonoBehaviour{
 	public void Traductor(UILabel label){
 		
 		if( idioma == Idioma.Chino ){
-			string aux = TraducirChino(label.textoIngles);
+			string traduccion = TraducirChino(label.textoIngles);
 			if( label.textoIngles == "rocket" ){
-				print("traduccion  Rocket"+aux);
+				print("traduccion  Rocket"+traduccion);
 			}
-			if(  aux != null  ){
-				label.text = aux;
+			if(  traduccion != null  ){
+				label.text = traduccion;
 			}
 		}
 
 		if( idioma == Idioma.Espanol ){
-			string aux2 = TraducirEspanol(label.textoIngles);
-			if(  aux2 != null  ){
-				label.text = aux2;
+			string traduccion = TraducirEspanol(label.textoIngles);
+			if(  traduccion != null  ){
+				label.text = traduccion;
 			}
 		}
 
 		if( idioma == Idioma.Ingles ){
-			string aux3 = label.textoIngles ;
-			if( aux3 != null  ){
-				label.text = aux3;
+			string textoIngles = label.textoIngles ;
+			if( textoIngles != null  ){
+				label.text = textoIngles;
 			}
 		}
 		
@@ -207,24 +207,24 @@ public class Diccionario  : MonoBehaviour{
 	/// Returns null when Chinese or Spanish has no entry for the string, so callers must handle a
 	/// missing translation.
 	/// </summary>
-	public string Traductor(string label){
+	public string Traductor(string texto){
 		
 		if( idioma == Idioma.Chino ){
-			string aux = TraducirChino(label);
-			if(  aux != null  ){
-				return (aux);
+			string traduccion = TraducirChino(texto);
+			if(  traduccion != null  ){
+				return (traduccion);
 			}
 		}
 		
 		if( idioma == Idioma.Espanol ){
-			string aux2 = TraducirEspanol(label);
-			if(  aux2 != null  ){
-				return (aux2);
+			string traduccion = TraducirEspanol(texto);
+			if(  traduccion != null  ){
+				return (traduccion);
 			}
 		}
 		
 		if( idioma == Idioma.Ingles ){
-			return (label);
+			return (texto);
 		}
 		
 	return null;
