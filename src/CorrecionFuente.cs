@@ -51,10 +51,8 @@ public class CorrecionFuente : MonoBehaviour {
             customStyle.fontSize = (portrait) ? tamFuentePortait : tamFuenteLandScape;
         }
 
-        GUIText[] guitexts = FindObjectsOfType<GUIText>();
-
-        foreach( GUIText text in guitexts ) {
-            text.fontSize = (portrait) ? tamFuentePortait : tamFuenteLandScape;
+        foreach( GUIText textoGUI in FindObjectsOfType<GUIText>() ) {
+            textoGUI.fontSize = (portrait) ? tamFuentePortait : tamFuenteLandScape;
         }
 
         // The wall-counter label is drawn at twice the base font size.
@@ -85,8 +83,8 @@ public class CorrecionFuente : MonoBehaviour {
 				foreach (GUIStyle customStyle in guiJuego.customStyles) {
 					customStyle.fontSize = tamFuente;
 				}
-				foreach( GUIText text in FindObjectsOfType<GUIText>() ) {
-					text.fontSize = tamFuente;
+				foreach( GUIText textoGUI in FindObjectsOfType<GUIText>() ) {
+					textoGUI.fontSize = tamFuente;
 				}
 				guiJuego.GetStyle("LabelNumeroMuros").fontSize = tamFuente*2;
 			}
