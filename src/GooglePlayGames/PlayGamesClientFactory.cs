@@ -5,10 +5,6 @@ namespace GooglePlayGames
     /// </summary>
     internal class PlayGamesClientFactory
     {
-        public PlayGamesClientFactory()
-        {
-        }
-
         internal static GooglePlayGames.BasicApi.IPlayGamesClient GetPlatformPlayGamesClient()
         {
             // In the editor a dummy client is returned, and every other platform gets the Android
@@ -28,9 +24,5 @@ namespace GooglePlayGames
         public const string VersionString = "0.9.00";
 
         public const long MinGmsCoreVersionCode = 4234030L;
-
-        public PluginVersion()
-        {
-        }
     }
 }
