@@ -11,11 +11,6 @@ namespace AssemblyCSharp
 
 				private string result = string.Empty;
 		
-		public PushNotificationResponse ()
-		{
-
-		}
-		
 		public void OnSuccess (object response)
 		{
 
