@@ -8,9 +8,9 @@ public class Callback : com.shephertz.app42.paas.sdk.csharp.App42CallBack
     /// </summary>
     public static string response = string.Empty;
 
-    public void OnSuccess(object obj)
+    public void OnSuccess(object result)
     {
-        response = obj.ToString();
+        response = result.ToString();
     }
 
     public void OnException(Exception ex)
